@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class QUALANOR_Floor : MonoBehaviour {
+    
+    public enum FloorColor { BLACK, WHITE, RED, ORANGE, YELLOW, GREEN, BLUE, PURPLE, };
+
+    public Color[] tileColors;
+   
+    public GridInstantiater grid;
+    
+    /// <summary>
+    /// Lays out a checkerboard. The flag flips once more per column so neighbouring columns start
+    /// on opposite colours.
+    /// </summary>
+    public void Setup (int rows) { 
+        grid.InstantiateElements(rows * grid.tableWidth);
+        
+        bool flip = true;
+        QUALANOR_FloorTile temp;
+        for (int i = 0; i < grid.tableWidth; ++i) {
+            for (int j = 0; j < rows; ++j) {
+                temp = grid.GridInstances[i + j * grid.tableWidth].GetComponent<QUALANOR_FloorTile>();
+                temp.Floor = this;
+                if (flip) {
+                    temp.SetColor(FloorColor.BLACK);
+                }
+                else {
+                    temp.SetColor(FloorColor.WHITE);
+                }
+                flip = !flip;
+
+            }
+            flip = !flip;
+        }
+    }
+
+	/// <summary>
+	/// Only the press-down event dashes to the floor point under the touch.
+	/// </summary>
+	void OnPress (bool on) {
+		if (!on) return;
+		QUALANOR_GameplayManager.instance.DashPressed(UICamera.lastHit.point, false);
+	}
+}
