@@ -170,7 +170,7 @@ public class QUALANOR_UI : MonoBehaviour
 		c.a = (bombCountFill.fillAmount < 1.0f || QUALANOR_GameplayManager.CurBombs <= 0) ? 0.6f : 1;
 		bombCountFill.color = c;
 		
-		if(QUALANOR_GameplayManager.GetGameplayState == QUALANOR_GameplayManager.GameplayState.PRE)
+		if(QUALANOR_GameplayManager.GetGameplayState == QUALANOR_GameplayManager.GameplayState.COUNTDOWN)
 		{
 			string old = countdownLabels.text;
 			countdownLabels.text = Mathf.CeilToInt(QUALANOR_GameplayManager.instance.countdownTimer).ToString();

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class ToggleLabel : MonoBehaviour 
 {
+	public enum MenuLabels { ON, OFF }
+	
 	public string[] toggleStrings;
 	int index;
 	UILabel label;

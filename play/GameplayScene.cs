@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void Gameplay() { }
+	static void GameplaySuper() { }
+}

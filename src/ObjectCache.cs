@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The pool of one prefab's instances made by the Factory. Instances destroyed by the engine (a
+/// level load) compare equal to null and are dropped from the pool when seen.
+/// </summary>
+public class ObjectCache
+{
+	public GameObject prefab;
+
+	List<GameObject> instances = new List<GameObject>();
+
+	internal ObjectCache(GameObject prefab)
+	{
+		this.prefab = prefab;
+	}
+
+	/// <summary>
+	/// Fraction of the live instances that are active: 3 of 4 active gives 0.75, an empty pool 0.
+	/// </summary>
+	public float GetPercentActive()
+	{
+		DropDestroyed();
+
+		if (instances.Count == 0)
+			return 0.0f;
+
+		int active = 0;
+		for (int i = 0; i < instances.Count; i++)
+		{
+			if (instances[i].activeSelf)
+				active++;
+		}
+
+		return (float)active / (float)instances.Count;
+	}
+
+	/// <summary>
+	/// An inactive instance ready for reuse, or null when every instance is in use.
+	/// </summary>
+	internal GameObject GetInactive()
+	{
+		DropDestroyed();
+
+		for (int i = 0; i < instances.Count; i++)
+		{
+			if (!instances[i].activeSelf)
+				return instances[i];
+		}
+
+		return null;
+	}
+
+	internal void Add(GameObject instance)
+	{
+		instances.Add(instance);
+	}
+
+	internal bool Contains(GameObject instance)
+	{
+		DropDestroyed();
+
+		for (int i = 0; i < instances.Count; i++)
+		{
+			if (instances[i] == instance)
+				return true;
+		}
+
+		return false;
+	}
+
+	void DropDestroyed()
+	{
+		for (int i = instances.Count - 1; i >= 0; i--)
+		{
+			if (instances[i] == null)
+				instances.RemoveAt(i);
+		}
+	}
+}
