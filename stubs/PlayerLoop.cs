@@ -20,7 +20,7 @@ namespace UnityEngine
 		static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static List<Object> toDestroy = new List<Object>();
 		static List<KeyValuePair<Object, float>> delayedDestroys = new List<KeyValuePair<Object, float>>();
-		static Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
+		static Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
 		static bool building;
 		static string pendingLevel;
 
@@ -184,11 +184,23 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// As in the engine, a behaviour enabled or activated during this pass joins the next one:
+		/// only those running when the pass begins, and still running, get the message.
+		/// </summary>
 		static void Broadcast( string message )
 		{
-			foreach ( MonoBehaviour b in behaviours.ToArray() )
+			List<MonoBehaviour> running = new List<MonoBehaviour>();
+			foreach ( MonoBehaviour b in behaviours )
 			{
 				if ( b.m_Started && !b.m_Destroyed && b.enabled && b.gameObject.activeInHierarchy )
+				{
+					running.Add( b );
+				}
+			}
+			foreach ( MonoBehaviour b in running )
+			{
+				if ( !b.m_Destroyed && b.enabled && b.gameObject.activeInHierarchy )
 				{
 					Call( b, message, null, false );
 				}
@@ -344,9 +356,8 @@ namespace UnityEngine
 
 		static MethodInfo FindMethod( Type type, string message, object value, bool hasValue )
 		{
-			string key = type.FullName + ":" + message;
 			MethodInfo[] candidates;
-			if ( !methodCache.TryGetValue( key, out candidates ) )
+			if ( !methodCache.TryGetValue( ( type, message ), out candidates ) )
 			{
 				List<MethodInfo> found = new List<MethodInfo>();
 				for ( Type t = type; t != null && t != typeof( Component ); t = t.BaseType )
@@ -360,7 +371,11 @@ namespace UnityEngine
 					}
 				}
 				candidates = found.ToArray();
-				methodCache[key] = candidates;
+				methodCache[( type, message )] = candidates;
+			}
+			if ( candidates.Length == 0 )
+			{
+				return null;
 			}
 			// Most-derived first: a one-argument method that takes the value, else one with none.
 			foreach ( MethodInfo m in candidates )
@@ -371,7 +386,7 @@ namespace UnityEngine
 					return m;
 				}
 			}
-			return candidates.Length > 0 && !hasValue ? candidates[0] : null;
+			return hasValue ? null : candidates[0];
 		}
 
 		// ---- Instantiate ----
