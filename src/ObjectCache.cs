@@ -9,6 +9,11 @@ public class ObjectCache
 {
 	public GameObject prefab;
 
+	/// <summary>
+	/// The room a pool counts its active share against, as a pool made ahead to this size would.
+	/// </summary>
+	public int size = 20;
+
 	List<GameObject> instances = new List<GameObject>();
 
 	internal ObjectCache(GameObject prefab)
@@ -17,7 +22,8 @@ public class ObjectCache
 	}
 
 	/// <summary>
-	/// Fraction of the live instances that are active: 3 of 4 active gives 0.75, an empty pool 0.
+	/// Fraction of the pool's room (size, or the live instances when there are more) that is
+	/// active: 5 active in a room of 20 gives 0.25, an empty pool 0.
 	/// </summary>
 	public float GetPercentActive()
 	{
@@ -33,7 +39,7 @@ public class ObjectCache
 				active++;
 		}
 
-		return (float)active / (float)instances.Count;
+		return (float)active / (float)Mathf.Max(size, instances.Count);
 	}
 
 	/// <summary>

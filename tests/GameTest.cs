@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +20,7 @@ public abstract class GameTest : IDisposable
 	protected readonly string DataDir = Path.Combine( Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString( "N" ) );
 	readonly StringWriter output = new StringWriter();
 	readonly TextWriter console = Console.Out;
+	static readonly Dictionary<FieldInfo, object> firstValues = new Dictionary<FieldInfo, object>();
 
 	protected GameTest()
 	{
@@ -27,17 +31,21 @@ public abstract class GameTest : IDisposable
 			{
 				continue;
 			}
+			// Puts back each static field's first value (its initialiser's, else the default): the
+			// runtime runs a type initialiser only once, so the first values are kept from the first
+			// test, and a collection among them starts empty again.
+			RuntimeHelpers.RunClassConstructor( type.TypeHandle );
 			foreach ( FieldInfo field in type.GetFields( BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic ) )
 			{
 				if ( !field.IsLiteral && !field.IsInitOnly )
 				{
-					field.SetValue( null, field.FieldType.IsValueType ? Activator.CreateInstance( field.FieldType ) : null );
+					if ( !firstValues.ContainsKey( field ) )
+					{
+						firstValues[field] = field.GetValue( null );
+					}
+					object value = firstValues[field];
+					field.SetValue( null, value is ICollection && !( value is Array ) ? Activator.CreateInstance( value.GetType() ) : value );
 				}
-			}
-			// Puts back the static fields that have initialisers.
-			if ( type.TypeInitializer != null )
-			{
-				type.TypeInitializer.Invoke( null, null );
 			}
 		}
 		Console.SetOut( output );
