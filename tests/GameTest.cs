@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -76,6 +77,76 @@ public abstract class GameTest : IDisposable
 	protected string Text( string name )
 	{
 		return Find( name ).GetComponent<UILabel>().text;
+	}
+
+	protected static QUALANOR_GameplayManager Manager { get { return QUALANOR_GameplayManager.instance; } }
+	protected static QUALANOR_ThisGuy ThisGuy { get { return QUALANOR_GameplayManager.ThisGuy; } }
+	protected static QUALANOR_GameplayManager.GameplayState State { get { return QUALANOR_GameplayManager.GetGameplayState; } }
+
+	/// <summary>
+	/// As a player: past the splash, start, Classic. Returns with the scene built (through the
+	/// loading scene) and its first frame not yet run.
+	/// </summary>
+	protected void PlayClassic()
+	{
+		Start();
+		Run( "wait 1.1", "space", "enter", "wait 0.5", "enter", "wait 0.03" );
+		Assert.Equal( "QUALANOR_Gameplay", Application.loadedLevelName );
+	}
+
+	/// <summary>A classic game past its five-second countdown.</summary>
+	protected void PlayClassicPastCountdown()
+	{
+		PlayClassic();
+		Run( "wait 5.1" );
+		Assert.Equal( QUALANOR_GameplayManager.GameplayState.MAIN, State );
+	}
+
+	/// <summary>Puts the guy on this guy's path, that far ahead.</summary>
+	protected static void PutAhead( QUALANOR_OtherGuy guy, float distance )
+	{
+		guy.transform.position = ThisGuy.transform.position + ThisGuy.transform.forward * distance;
+	}
+
+	/// <summary>A live guy that is not that guy.</summary>
+	protected static QUALANOR_OtherGuy WrongGuy( QUALANOR_OtherGuy not )
+	{
+		foreach ( QUALANOR_OtherGuy guy in (QUALANOR_OtherGuy[])UnityEngine.Object.FindObjectsOfType( typeof( QUALANOR_OtherGuy ) ) )
+		{
+			if ( guy.Alive && !guy.IsThatGuy && guy != not && guy.canBeThatGuy )
+			{
+				return guy;
+			}
+		}
+		throw new InvalidOperationException( "no wrong guy" );
+	}
+
+	/// <summary>A touch on the floor at (x, 0, z).</summary>
+	protected void Tap( float x, float z )
+	{
+		Run( string.Format( CultureInfo.InvariantCulture, "tap {0} {1}", x, z ) );
+	}
+
+	protected void RunUntil( Func<bool> done, float maxSeconds )
+	{
+		for ( float t = 0; t < maxSeconds && !done(); t += 0.1f )
+		{
+			Run( "wait 0.1" );
+		}
+		Assert.True( done() );
+	}
+
+	protected string LastLevel()
+	{
+		string[] lines = Output.Replace( "\r", "" ).TrimEnd( '\n' ).Split( '\n' );
+		for ( int i = lines.Length - 1; i >= 0; --i )
+		{
+			if ( lines[i].StartsWith( "level " ) )
+			{
+				return lines[i].Substring( 6 );
+			}
+		}
+		return null;
 	}
 
 	public void Dispose()

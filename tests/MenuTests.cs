@@ -32,19 +32,6 @@ public class MenuTests : GameTest
 		}
 	}
 
-	string LastLevel()
-	{
-		string[] lines = Output.Split( '\n' );
-		for ( int i = lines.Length - 1; i >= 0; --i )
-		{
-			if ( lines[i].StartsWith( "level " ) )
-			{
-				return lines[i].Trim().Substring( 6 );
-			}
-		}
-		return null;
-	}
-
 	int Setting( string name )
 	{
 		using ( BinaryReader r = new BinaryReader( File.OpenRead( Path.Combine( DataDir, "settings.dat" ) ) ) )
@@ -321,31 +308,30 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void StatsLoadAtStartAndShowInTheStatsMenu()
+	public void StatsAreFoldedInAtAGamesEndSavedLoadedAtStartAndShownInTheStatsMenu()
 	{
-		StartPastSplash();
-		Assert.True( File.Exists( Path.Combine( DataDir, "stats.dat" ) ) );
-		// No gameplay manager runs in these menus, so GameEnd can't fold a game in here: the stats
-		// are set as a game's end leaves them and saved through the game's own SaveStats.
-		Assert.Null( QUALANOR_GameplayManager.instance );
-		SetStat( "gamesPlayed", 3 );
-		SetStat( "highestScore", 42000 );
-		SetStat( "longestGame", 125.7f );
-		QUALANOR_Stats.SaveStats();
+		PlayClassicPastCountdown();
+		Run( "click thatGuySphere", "wait 0.1" );
+		Assert.Equal( 1, QUALANOR_GameplayManager.ThatGuysKnifed );
+		int score = Manager.baseScore;
+		Manager.curTime = 0.1f;
+		RunUntil( () => State == QUALANOR_GameplayManager.GameplayState.END, 10 );
+		Assert.Equal( 1, QUALANOR_Stats.GamesPlayed );
+
+		// A new start reads them back from the file.
 		SetStat( "gamesPlayed", 0 );
 		SetStat( "highestScore", 0 );
-		SetStat( "longestGame", 0f );
-
 		StartPastSplash();
+		Assert.Equal( 1, QUALANOR_Stats.GamesPlayed );
 		Move( "down", 2 );
 		Run( "enter", "wait 0.5" );
-		Assert.Equal( "100000", Text( "scoreLabels9" ) );
 		Assert.Null( Find( "gamesPlayed" ) );
 		Run( "click nextButton", "wait 0.1" );
 		Assert.Null( Find( "highScoreMenu" ) );
-		Assert.Equal( "3", Text( "gamesPlayed" ) );
-		Assert.Equal( "42000", Text( "highestScore" ) );
-		Assert.Equal( "2:05", Text( "longestGame" ) );
+		Assert.Equal( "1", Text( "gamesPlayed" ) );
+		Assert.Equal( score.ToString(), Text( "highestScore" ) );
+		Assert.Equal( "1", Text( "totalThatGuysKnifed" ) );
+		Assert.Equal( "1", Text( "dashKill" ) );
 		Assert.Equal( "0", Text( "coins" ) );
 		Run( "click nextButton", "wait 0.1" );
 		Assert.Null( Find( "gamesPlayed" ) );
