@@ -18,9 +18,9 @@ public static partial class Scenes
 		QUALANOR_GameModeClassic classic = GameplayLevel<QUALANOR_GameModeClassic>();
 		classic.modeName = "CLASSIC";
 		classic.swarmTypes = new QUALANOR_OtherGuy.GuyType[] {
-			QUALANOR_OtherGuy.GuyType.SAD, QUALANOR_OtherGuy.GuyType.ANGRY, QUALANOR_OtherGuy.GuyType.MANIC,
-			QUALANOR_OtherGuy.GuyType.RICH, QUALANOR_OtherGuy.GuyType.COOL, QUALANOR_OtherGuy.GuyType.SMART,
-			QUALANOR_OtherGuy.GuyType.IMPOSTER, QUALANOR_OtherGuy.GuyType.OTHER };
+			QUALANOR_OtherGuy.GuyType.SAD, QUALANOR_OtherGuy.GuyType.ANGRY, QUALANOR_OtherGuy.GuyType.IMPOSTER,
+			QUALANOR_OtherGuy.GuyType.MANIC, QUALANOR_OtherGuy.GuyType.RICH, QUALANOR_OtherGuy.GuyType.COOL,
+			QUALANOR_OtherGuy.GuyType.SMART, QUALANOR_OtherGuy.GuyType.OTHER };
 	}
 
 	static void GameplaySuper()
@@ -38,6 +38,7 @@ public static partial class Scenes
 			QUALANOR_OtherGuy.GuyType.ANGRY, QUALANOR_OtherGuy.GuyType.RICH, QUALANOR_OtherGuy.GuyType.COOL,
 			QUALANOR_OtherGuy.GuyType.SMART };
 		super.bossTypes = new QUALANOR_OtherGuy.GuyType[] { QUALANOR_OtherGuy.GuyType.IMPOSTER };
+		SharpenedRules( super );
 	}
 
 	/// <summary>The whole scene, with a game mode of type T on the manager object; returns the mode.</summary>
@@ -199,6 +200,7 @@ public static partial class Scenes
 		guy.shockwavePrefab.layer = LayerMask.NameToLayer( "Projectile" );
 		guy.shockwavePrefab.AddComponent<SphereCollider>().radius = 6;
 		guy.shockwavePrefab.AddComponent<TimedFactoryDestruction>().delayTime = 0.3f;
+		UnlimitedDashSound( guy );
 		return guy;
 	}
 
@@ -239,6 +241,8 @@ public static partial class Scenes
 		music.clip = Clip( name, 60 );
 		music.loop = true;
 		music.volume = 0;
+		// Plays on awake, silent: the game only fades it in and out.
+		music.Play();
 		return music;
 	}
 
@@ -286,6 +290,7 @@ public static partial class Scenes
 	{
 		QUALANOR_AngryGuy angry = OtherGuy<QUALANOR_AngryGuy>( "angryGuy", prefabs, "Angry", deathEffect );
 		angry.bottlePrefab = Bottle( prefabs );
+		AngryGuyParts( angry );
 		QUALANOR_ManicGuy manic = OtherGuy<QUALANOR_ManicGuy>( "manicGuy", prefabs, "Manic", deathEffect );
 		manic.minTurnDuration = 0.5f;
 		manic.maxTurnDuration = 1.5f;
@@ -332,6 +337,9 @@ public static partial class Scenes
 		QUALANOR_ThisGuyImposter imposter = Obj<QUALANOR_ThisGuyImposter>( "imposter", null );
 		GameObject go = imposter.gameObject;
 		GuyBody( go, "Imposter", 0.75f );
+		// His first swarm brings him in from a corner, facing the middle.
+		go.transform.position = new Vector3( -FieldHalf + 4, 0, FieldHalf - 4 );
+		go.transform.rotation = Quaternion.LookRotation( new Vector3( 1, 0, -1 ) );
 		imposter.canBeThatGuy = false;
 		imposter.pointValue = 1000;
 		imposter.startingSpeed = 8;
@@ -371,12 +379,13 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The floor lays its 16 by 16 tiles at Start; the floor object itself takes taps (no collider,
-	/// so it stays out of the triggers).
+	/// so it stays out of the triggers). The tiles lie under the guys' feet (y -0.75, their
+	/// bodies' radius), so what is dropped where a guy stands falls to them.
 	/// </summary>
 	static QUALANOR_Floor GameplayFloor( GameObject prefabs )
 	{
 		QUALANOR_Floor floor = Obj<QUALANOR_Floor>( "floor", null );
-		floor.transform.position = new Vector3( -FieldHalf + TileSize / 2, 0, -FieldHalf + TileSize / 2 );
+		floor.transform.position = new Vector3( -FieldHalf + TileSize / 2, -0.75f, -FieldHalf + TileSize / 2 );
 		floor.tileColors = new Color[] { new Color( 0.1f, 0.1f, 0.1f ), new Color( 0.9f, 0.9f, 0.9f ), new Color( 1, 0, 0 ),
 			new Color( 1, 0.5f, 0 ), new Color( 1, 1, 0 ), new Color( 0, 1, 0 ), new Color( 0, 0, 1 ), new Color( 0.6f, 0, 1 ) };
 		floor.grid = floor.gameObject.AddComponent<GridInstantiater>();
@@ -394,69 +403,6 @@ public static partial class Scenes
 		tile.outlineSprite.gameObject.AddComponent<TimedActivation>().duration = 1;
 		floor.grid.gridElement = tile.gameObject;
 		return floor;
-	}
-
-	/// <summary>Coins (a burst of coin pickups), the clock, the points popup and the death effects.</summary>
-	static void GameplayPickups( QUALANOR_GameplayManager manager, GameObject prefabs )
-	{
-		Dispenser coins = Obj<Dispenser>( "coin", prefabs );
-		coins.item = PointsPickup( "coinPickup", prefabs, QUALANOR_PointsPickup.PickupType.COIN, 10 );
-		coins.minDispensed = 3;
-		coins.maxDispensed = 5;
-		coins.dispenseOnStart = true;
-		coins.destroyOnCompletion = true;
-		manager.coin = coins.gameObject;
-
-		QUALANOR_TimePickup clock = Obj<QUALANOR_TimePickup>( "timePickup", prefabs );
-		clock.time = 5;
-		FallingPickup( clock );
-		manager.timePickup = clock.gameObject;
-
-		manager.pointsPopup = Effect( "pointsPopup", prefabs, 1 );
-		manager.pointsPopup.AddComponent<LayerLabel>();
-		Obj<UILabel>( "pointsLabel", manager.pointsPopup );
-
-		manager.yinYangEffect = Effect( "yinYangEffect", prefabs, 1 );
-		manager.yinYangEffect.AddComponent<RandomSpin>();
-		Obj<TrailRenderer>( "trail", manager.yinYangEffect ).gameObject.AddComponent<LinearMove>();
-		manager.shockwaveEffect = Effect( "shockwaveEffect", prefabs, 1 );
-		manager.throwingKnifeEffect = Effect( "throwingKnifeEffect", prefabs, 1 );
-		Obj<ParticleSystem>( "particles", manager.throwingKnifeEffect );
-	}
-
-	static GameObject PointsPickup( string name, GameObject prefabs, QUALANOR_PointsPickup.PickupType type, int points )
-	{
-		QUALANOR_PointsPickup pickup = Obj<QUALANOR_PointsPickup>( name, prefabs );
-		pickup.pickupType = type;
-		pickup.points = points;
-		FallingPickup( pickup );
-		return pickup.gameObject;
-	}
-
-	/// <summary>
-	/// A pickup that falls by fake gravity, lands on the floor, and is pulled toward this guy by
-	/// its attractor once it falls.
-	/// </summary>
-	static void FallingPickup( Pickup pickup )
-	{
-		GameObject go = pickup.gameObject;
-		go.layer = LayerMask.NameToLayer( "Pickup" );
-		go.AddComponent<Rigidbody>().useGravity = false;
-		go.AddComponent<SphereCollider>().radius = 0.5f;
-		go.AddComponent<FakeGravity>().fakeGravity = new Vector3( 0, -20, 0 );
-		Attractor attractor = Obj<Attractor>( "attractor", go );
-		attractor.gameObject.layer = LayerMask.NameToLayer( "Attractor" );
-		attractor.gameObject.AddComponent<SphereCollider>().radius = 5;
-		attractor.attractorParent = go.transform;
-		attractor.startingSpeed = 5;
-		attractor.acceleration = 40;
-		attractor.maxSpeed = 40;
-		GameObject sprite = Obj( "sprite", go, new Vector3( 0, 1, 0 ) );
-		sprite.AddComponent<UISprite>();
-		sprite.AddComponent<Billboard>();
-		pickup.pickupEffect = Obj( "pickupEffect", go.transform.parent.gameObject );
-		pickup.pickupEffect.AddComponent<Billboard>();
-		pickup.pickupEffect.AddComponent<TimedDestruction>().delayTime = 0.5f;
 	}
 
 	/// <summary>
@@ -505,7 +451,7 @@ public static partial class Scenes
 		ui.lifeBarColors = new Color[] { new Color( 0, 1, 0 ), new Color( 1, 1, 0 ), new Color( 1, 0, 0 ) };
 		ui.lifeBarThresholds = new float[] { 1, 0.5f, 0.2f };
 
-		ui.dashCD = Obj( "dashCD", bottomRight, new Vector3( -60, 60, 0 ) );
+		ui.dashCD = Obj( "dashCD", bottomRight, new Vector3( -100, 100, 0 ) );
 		ui.dashCD.AddComponent<TweenScaleTo>();
 		ui.dashCD.AddComponent<RandomSpin>().spinOnEnable = false;
 		ui.dashCD.AddComponent<Shake>().magnitude = 5;
@@ -514,7 +460,7 @@ public static partial class Scenes
 		ui.dashPowerupFill = Obj<UIFilledSprite>( "dashPowerupFill", ui.dashCD );
 		ui.dashPowerupFill.fillDirection = UIFilledSprite.FillDirection.Radial180;
 
-		ui.bombCount = Obj( "bombCount", bottomRight, new Vector3( -160, 60, 0 ) );
+		ui.bombCount = Obj( "bombCount", bottomLeft, new Vector3( 120, 180, 0 ) );
 		ui.bombCount.AddComponent<BoxCollider>().size = new Vector3( 80, 80, 1 );
 		UIButtonMessage bomb = ui.bombCount.AddComponent<UIButtonMessage>();
 		bomb.target = manager.gameObject;
@@ -524,7 +470,8 @@ public static partial class Scenes
 		ui.bombCount.AddComponent<AudioSource>().clip = Clip( "cantDoThat" );
 		Obj<LayerLabel>( "bombLabel", ui.bombCount ).gameObject.AddComponent<UILabel>();
 		Obj<UIFilledSprite>( "bombFill", ui.bombCount );
-		ui.bombTip = Label( "bombTip", bottomRight, "SPACE: BOMB" ).gameObject;
+		ui.bombTip = Label( "bombTip", bottomLeft, "TAP: BOMB" ).gameObject;
+		ui.bombTip.transform.localPosition = ui.bombCount.transform.localPosition;
 
 		Button( "pauseButton", top, "PAUSE", go, "PausePressed" ).transform.localPosition = new Vector3( 360, -30, 0 );
 
@@ -547,10 +494,11 @@ public static partial class Scenes
 		ui.startupTips = new GameObject[] { tip.gameObject, ui.bombTip };
 
 		ClassicControls( ui, bottomLeft, manager.gameObject );
-		JoystickControls( ui, bottomLeft, uiCamera.camera );
+		JoystickControls( ui, bottomRight, uiCamera.camera );
 
 		ui.pauseMenu = GameplayPauseMenu( go );
 		ui.endGameUI = EndGameScreen( go );
+		GameplayHelpers( manager, ui );
 	}
 
 	static GameObject Anchor( string name, GameObject parent, Vector3 localPosition )
@@ -596,10 +544,13 @@ public static partial class Scenes
 		ui.classicControls = new GameObject[] { controls };
 	}
 
-	/// <summary>The on-screen stick, with its dash and dash-powerup fills; hidden in classic.</summary>
+	/// <summary>
+	/// The on-screen stick, with its dash and dash-powerup fills; hidden in classic. It sits on the
+	/// dash button at the bottom right, the bomb button on the left; the left scheme swaps them.
+	/// </summary>
 	static void JoystickControls( QUALANOR_UI ui, GameObject parent, Camera uiCamera )
 	{
-		GameObject controls = Obj( "joystickControls0", parent, new Vector3( 100, 100, 0 ) );
+		GameObject controls = Obj( "joystickControls0", parent, new Vector3( -100, 100, 0 ) );
 		VirtualJoystick stick = Obj<VirtualJoystick>( "joystick", controls );
 		stick.gameObject.AddComponent<BoxCollider>().size = new Vector3( 200, 200, 1 );
 		stick.stickRadius = 50;

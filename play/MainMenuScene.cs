@@ -23,6 +23,7 @@ public static partial class Scenes
 		menu.muteButton.toggleStrings = new string[] { "MUTE: ON", "MUTE: OFF" };
 		menu.titleEffect = Obj( "titleEffect", null );
 		menu.thisGuy = TitleGuy();
+		TitleHelpers( menu );
 
 		// The title effect comes on when the title has settled, a timer's message.
 		TimedActivation titleTimer = Obj<TimedActivation>( "titleTimer", null );
@@ -98,7 +99,11 @@ public static partial class Scenes
 		return sprite;
 	}
 
-	/// <summary>Four walls facing inward around the square of that half-size.</summary>
+	/// <summary>
+	/// Four walls facing inward around the square of that half-size, each 8 deep behind its inner
+	/// face, so that a bomb knife (1.7 units a physics step) overlaps it for more than one step and
+	/// is bounced by its OnTriggerStay rather than passing through.
+	/// </summary>
 	static void Walls( float halfSize )
 	{
 		Vector3[] facing = { Vector3.back, Vector3.forward, Vector3.left, Vector3.right };
@@ -107,7 +112,9 @@ public static partial class Scenes
 			GameObject wall = Obj( "wall" + i, null, -facing[i] * halfSize );
 			wall.layer = LayerMask.NameToLayer( "Boundary" );
 			wall.transform.rotation = Quaternion.LookRotation( facing[i] );
-			wall.AddComponent<BoxCollider>().size = new Vector3( halfSize * 2, 10, 1 );
+			BoxCollider box = wall.AddComponent<BoxCollider>();
+			box.size = new Vector3( halfSize * 2, 10, 8 );
+			box.center = new Vector3( 0, 0, -3.5f );
 		}
 	}
 }

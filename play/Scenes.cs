@@ -25,6 +25,8 @@ public static partial class Scenes
 		if ( parent != null )
 		{
 			go.transform.parent = parent.transform;
+			// At its parent's origin, as a scene places a new child.
+			go.transform.localPosition = Vector3.zero;
 		}
 		return go;
 	}

@@ -1,0 +1,501 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 18, 19, 22, 23 and 24 of shared/JOBS.md: swarms and the challenger, Sharpened mode, the
+/// joystick, music and the scene helpers, on the scenes play/ builds, reached from the main menu
+/// and driven through the start's loop. Timers and fields are set only to reach a case sooner
+/// (a swarm's clock, the score before a kill); what follows runs through the game's own frames.
+/// </summary>
+public class ModeTests : GameTest
+{
+	static QUALANOR_GameplayManager Game { get { return QUALANOR_GameplayManager.instance; } }
+	static QUALANOR_ThisGuy Hero { get { return QUALANOR_GameplayManager.ThisGuy; } }
+	static QUALANOR_ThisGuyImposter Challenger { get { return Game.imposter; } }
+	static QUALANOR_OtherGuy.GuyType Swarm { get { return QUALANOR_GameplayManager.CurSwarm; } }
+
+	/// <summary>From the main menu's START: the mode menu, one page right for Sharpened, its scene.</summary>
+	void EnterMode( bool sharpened )
+	{
+		Run( "enter", "wait 0.5" );
+		if ( sharpened )
+		{
+			Run( "right", "wait 0.1" );
+		}
+		Run( "enter", "wait 0.03" );
+		Assert.Equal( sharpened ? "QUALANOR_GameplaySuper" : "QUALANOR_Gameplay", Application.loadedLevelName );
+	}
+
+	/// <summary>As a player: past the splash, into the mode, past its countdown.</summary>
+	void Play( bool sharpened )
+	{
+		Start();
+		Run( "wait 1.1", "space" );
+		EnterMode( sharpened );
+		Run( "wait 5.1" );
+		Assert.Equal( QUALANOR_GameplayManager.GameplayState.MAIN, QUALANOR_GameplayManager.GetGameplayState );
+	}
+
+	/// <summary>Picks a control scheme in the options scene and returns to the main menu.</summary>
+	void SaveControls( int scheme )
+	{
+		Start();
+		Run( "wait 1.1", "space", "up", "wait 0.1", "up", "wait 0.1", "enter", "wait 0.5" );
+		Run( "send optionsMenu ControlsButtonPressed " + scheme, "click creditsButton", "click returnButton", "wait 0.1" );
+		Assert.Equal( "QUALANOR_MainMenu", Application.loadedLevelName );
+	}
+
+	static int Count<T>( Func<T, bool> which ) where T : UnityEngine.Object
+	{
+		int n = 0;
+		foreach ( T t in (T[])UnityEngine.Object.FindObjectsOfType( typeof( T ) ) )
+		{
+			n += which( t ) ? 1 : 0;
+		}
+		return n;
+	}
+
+	static int Crowd { get { return Count<QUALANOR_OtherGuy>( g => true ); } }
+
+	static void Ahead( Component guy, float distance )
+	{
+		guy.transform.position = Hero.transform.position + Hero.transform.forward * distance;
+	}
+
+	/// <summary>Runs this guy into that guy: a knife, with its points, time and mode rules.</summary>
+	void KnifeThatGuy()
+	{
+		int knifed = QUALANOR_GameplayManager.ThatGuysKnifed;
+		Ahead( QUALANOR_GameplayManager.ThatGuy, 1.5f );
+		Run( "wait 0.2" );
+		Assert.Equal( knifed + 1, QUALANOR_GameplayManager.ThatGuysKnifed );
+		Run( "wait 0.3" );
+	}
+
+	/// <summary>The swarm clock runs out with room in the crowd: the next swarm (or its end) comes.</summary>
+	void NextSwarm()
+	{
+		Game.curGuysLimit = Mathf.Max( Game.curGuysLimit, Crowd + Game.mode.swarmThreshold );
+		QUALANOR_GameplayManager.SwarmTimer = 0.01f;
+		Run( "wait 0.03" );
+	}
+
+	/// <summary>Swarms until the challenger's, which he spawns into for a second.</summary>
+	void BringTheChallenger()
+	{
+		for ( int i = 0; i < 12 && !Challenger.gameObject.activeSelf; ++i )
+		{
+			NextSwarm();
+		}
+		Assert.Equal( QUALANOR_OtherGuy.GuyType.IMPOSTER, Swarm );
+		Assert.Equal( "A CHALLENGER APPEARS!", Text( "CHALLENGER_APPEARS" ) );
+		Run( "wait 1.1" );
+		Assert.Equal( LayerMask.NameToLayer( "Enemy" ), Challenger.gameObject.layer );
+	}
+
+	// ---- Job 18: swarms and the challenger ----
+
+	[Fact]
+	public void SwarmsOfOneKindComeAndGoThenTheChallengerHuntsThatGuyAndThisGuyKnifesHim()
+	{
+		Play( false );
+		Run( "wait 8" );
+		Game.curGuysLimit = Crowd + 6;
+		NextSwarm();
+		Assert.Contains( "SAD swarm started", Output );
+		int sad = Count<QUALANOR_SadGuy>( g => g.Alive );
+		Run( "wait 4" );
+		Assert.True( Count<QUALANOR_SadGuy>( g => g.Alive ) >= sad + 3 );
+		NextSwarm();
+		Assert.Contains( "SAD swarm ended", Output );
+		Assert.InRange( QUALANOR_GameplayManager.SwarmTimer, 14.9f, 25 );
+
+		NextSwarm();
+		Assert.Contains( "ANGRY swarm started", Output );
+		NextSwarm();
+		BringTheChallenger();
+		Assert.Same( QUALANOR_GameplayManager.ThatGuy.transform, Challenger.Target );
+		Assert.True( Challenger.curTime < Challenger.maxTime );
+
+		int score = Game.baseScore;
+		int limit = Game.curGuysLimit;
+		Ahead( Challenger, 1.5f );
+		for ( int i = 0; i < 10 && Challenger.Alive; ++i )
+		{
+			Run( "wait 0.03" );
+		}
+		Assert.False( Challenger.Alive );
+		Assert.Equal( score + 1000, Game.baseScore );
+		Assert.Equal( limit + 10, Game.curGuysLimit );
+		Assert.Equal( 1, Count<QUALANOR_ImposterKnife>( k => true ) );
+	}
+
+	[Fact]
+	public void ASwarmWaitsForRoomInTheCrowdThenItsGuysComeFromTheSwarmPointTowardThisGuy()
+	{
+		Play( false );
+		for ( int i = 0; i < 100 && Crowd < Game.curGuysLimit; ++i )
+		{
+			Run( "wait 0.1" );
+		}
+		Assert.Equal( Game.curGuysLimit, Crowd );
+		QUALANOR_GameplayManager.SwarmTimer = 0.01f;
+		Run( "wait 1" );
+		Assert.Equal( QUALANOR_OtherGuy.GuyType.OTHER, Swarm );
+		Assert.True( QUALANOR_GameplayManager.SwarmTimer < 0 );
+
+		// Three free places (the threshold): the swarm starts, and fills them with its own kind.
+		Game.curGuysLimit += 3;
+		Run( "wait 0.03" );
+		Assert.Equal( QUALANOR_OtherGuy.GuyType.SAD, Swarm );
+		Vector3 point = Game.swarmPoint.transform.position;
+		System.Collections.Generic.List<QUALANOR_SadGuy> seen = new System.Collections.Generic.List<QUALANOR_SadGuy>(
+			(QUALANOR_SadGuy[])UnityEngine.Object.FindObjectsOfType( typeof( QUALANOR_SadGuy ) ) );
+		for ( int frame = 0; frame < 140; ++frame )
+		{
+			Run( "wait 0.03" );
+			foreach ( QUALANOR_SadGuy guy in (QUALANOR_SadGuy[])UnityEngine.Object.FindObjectsOfType( typeof( QUALANOR_SadGuy ) ) )
+			{
+				if ( !seen.Contains( guy ) )
+				{
+					seen.Add( guy );
+					// Facing where this guy will be when he gets there at his top speed.
+					Vector3 toHero = Hero.transform.position - guy.transform.position;
+					toHero += Hero.rigidbody.velocity * toHero.magnitude / guy.maxSpeed;
+					Assert.InRange( ( guy.transform.position - point ).magnitude, 0, 4.5f );
+					Assert.True( Vector3.Dot( guy.transform.forward, toHero.normalized ) > 0.98f );
+				}
+			}
+		}
+		Assert.Equal( Game.curGuysLimit, Crowd );
+		Assert.True( Count<QUALANOR_SadGuy>( g => true ) >= 3 );
+	}
+
+	[Fact]
+	public void TheChallengerStealsThatGuyLivesOnHisKillsAndThisGuyWinsWhenHisTimeRunsOut()
+	{
+		Play( false );
+		BringTheChallenger();
+		float clock = QUALANOR_GameplayManager.SwarmTimer;
+		QUALANOR_OtherGuy thatGuy = QUALANOR_GameplayManager.ThatGuy;
+		int limit = Game.curGuysLimit;
+		thatGuy.transform.position = Challenger.transform.position + Challenger.transform.forward * 1.5f;
+		Run( "wait 0.2" );
+		Assert.False( thatGuy.Alive );
+		Assert.Equal( "STOLEN!", Text( "IMPOSTER_KILL" ) );
+		Assert.InRange( Challenger.curTime, 9.7f, 10 );
+		Assert.Equal( 0, QUALANOR_GameplayManager.ThatGuysKnifed );
+		Assert.Same( QUALANOR_GameplayManager.ThatGuy.transform, Challenger.Target );
+		Assert.NotSame( thatGuy, QUALANOR_GameplayManager.ThatGuy );
+
+		// The swarm clock waits for the duel; his own clock runs out, and this guy wins.
+		int score = Game.baseScore;
+		Challenger.curTime = 0.1f;
+		Challenger.transform.position = new Vector3( 0, 0, 60 );
+		Run( "wait 0.2" );
+		Assert.Equal( clock, QUALANOR_GameplayManager.SwarmTimer );
+		Assert.False( Challenger.Alive );
+		Assert.Equal( "THIS GUY WINS!", Text( "THIS_GUY_WINS" ) );
+		Assert.Equal( score + 1000, Game.baseScore );
+		Assert.Equal( limit + 10, Game.curGuysLimit );
+		Run( "wait 3" );
+		Assert.False( Challenger.gameObject.activeSelf );
+		Assert.True( QUALANOR_GameplayManager.SwarmTimer < clock );
+	}
+
+	[Fact]
+	public void TimeRunningOutWhileTheChallengerLivesShowsChallengerWinsButNotOnceHeIsDead()
+	{
+		Play( false );
+		BringTheChallenger();
+		Game.curTime = 0.05f;
+		Run( "wait 0.1" );
+		Assert.Equal( QUALANOR_GameplayManager.GameplayState.END_COUNTDOWN, QUALANOR_GameplayManager.GetGameplayState );
+		Assert.Equal( "CHALLENGER WINS!", Text( "CHALLENGER_WINS" ) );
+		Assert.Same( Hero.transform, Challenger.Target );
+		Run( "wait 3" );
+		Assert.True( Challenger.Alive );
+
+		Start();
+		Run( "wait 1.1", "space" );
+		EnterMode( false );
+		Run( "wait 5.1" );
+		BringTheChallenger();
+		Challenger.curTime = 0.01f;
+		Run( "wait 0.1" );
+		Game.curTime = 0.05f;
+		Run( "wait 0.1" );
+		Assert.Equal( QUALANOR_GameplayManager.GameplayState.END_COUNTDOWN, QUALANOR_GameplayManager.GetGameplayState );
+		Assert.Null( Find( "CHALLENGER_WINS" ) );
+	}
+
+	// ---- Job 19: Sharpened ----
+
+	[Fact]
+	public void SharpenedGainsSpeedByThresholdTurnsAsFastAsItRunsAndRaisesTheLimitOnScores()
+	{
+		Play( true );
+		QUALANOR_GameModeSuper mode = (QUALANOR_GameModeSuper)Game.mode;
+		Assert.Equal( "SHARPENED", mode.modeName );
+		float clock = QUALANOR_GameplayManager.SwarmTimer;
+		KnifeThatGuy();
+		Assert.Equal( 10.85f, Hero.maxSpeed, 3 );
+		Assert.Equal( 120 + 120 * 0.085f, Hero.maxRotation, 2 );
+		Assert.Equal( 120 + 240 * 0.085f, Hero.rotationAccelRate, 2 );
+		Assert.Equal( 10, Game.curGuysLimit );
+		// A knife outside a swarm brings the next one a second sooner.
+		Assert.Equal( clock - 1 - 0.5f, QUALANOR_GameplayManager.SwarmTimer, 1 );
+
+		// From 15 on, each knife gains 0.6; at 20 he runs and turns at the mode's top.
+		Hero.maxSpeed = 14.5f;
+		KnifeThatGuy();
+		Assert.Equal( 15.35f, Hero.maxSpeed, 3 );
+		Assert.Equal( 120 + 120 * 0.535f, Hero.maxRotation, 2 );
+		KnifeThatGuy();
+		Assert.Equal( 15.95f, Hero.maxSpeed, 3 );
+		Hero.maxSpeed = 19.9f;
+		KnifeThatGuy();
+		Assert.Equal( 20, Hero.maxSpeed );
+		Assert.Equal( 240, Hero.maxRotation, 2 );
+		Assert.Equal( 360, Hero.rotationAccelRate, 2 );
+
+		// Past 1000 points, then every 6000: one score past three thresholds raises it thrice.
+		Game.baseScore = 14000;
+		KnifeThatGuy();
+		Assert.Equal( 16, Game.curGuysLimit );
+		KnifeThatGuy();
+		Assert.Equal( 16, Game.curGuysLimit );
+		Game.baseScore = 18990;
+		KnifeThatGuy();
+		Assert.Equal( 18, Game.curGuysLimit );
+	}
+
+	[Fact]
+	public void SharpenedSwarmsGoInOrderWithRoomForTheirLengthEndAfterTheirSpawnsAndABossKillLengthensThem()
+	{
+		Play( true );
+		QUALANOR_GameModeSuper mode = (QUALANOR_GameModeSuper)Game.mode;
+		Run( "wait 6" );
+		int limit = Game.curGuysLimit;
+		NextSwarm();
+		Assert.Contains( Swarm, mode.normalTypes );
+		Assert.Equal( limit + 10, Game.curGuysLimit );
+		NextSwarm();
+		Assert.Equal( QUALANOR_OtherGuy.GuyType.OTHER, Swarm );
+		Assert.Equal( limit, Game.curGuysLimit );
+		NextSwarm();
+		Assert.Contains( Swarm, mode.specialTypes );
+
+		// Three of its kind and it is over, long before its clock.
+		mode.swarmMaxSpawns = 3;
+		QUALANOR_GameplayManager.SwarmTimer = 100;
+		QUALANOR_OtherGuy.GuyType kind = Swarm;
+		for ( int i = 0; i < 700 && Swarm == kind; ++i )
+		{
+			Run( "wait 0.03" );
+		}
+		Assert.Equal( QUALANOR_OtherGuy.GuyType.OTHER, Swarm );
+		Assert.Contains( kind + " swarm ended", Output );
+		Assert.InRange( QUALANOR_GameplayManager.SwarmTimer, 9.9f, 20 );
+
+		NextSwarm();
+		Assert.Contains( Swarm, mode.normalTypes );
+		NextSwarm();
+		BringTheChallenger();
+		Ahead( Challenger, 1.5f );
+		Run( "wait 0.3" );
+		Assert.False( Challenger.Alive );
+		Assert.Equal( 8, mode.swarmMaxSpawns );
+		Assert.Equal( 1, mode.CurLevel );
+	}
+
+	// ---- Job 22: joystick ----
+
+	static Vector2 ScreenOf( string name )
+	{
+		return UICamera.mainCamera.WorldToScreenPoint( PlayerLoop.Find( name ).transform.position );
+	}
+
+	void Touch( Vector2 at, float dx, float dy )
+	{
+		Run( string.Format( CultureInfo.InvariantCulture, "touch joystick {0} {1}", at.x + dx, at.y + dy ) );
+	}
+
+	[Fact]
+	public void WithTheRightJoystickSchemeSavedTheStickSteersThisGuyWherePushed()
+	{
+		SaveControls( 2 );
+		EnterMode( false );
+		Run( "wait 5.1" );
+		Assert.Null( Find( "leftButton" ) );
+		Assert.Equal( "DRAG TO STEER", Text( "joystickTip" ) );
+		Vector2 stick = ScreenOf( "joystick" );
+		Assert.True( stick.x > 400 && ScreenOf( "bombCount" ).x < 400 );
+		Assert.Equal( Vector3.forward, Hero.transform.forward );
+
+		Touch( stick, 40, 0 );
+		Run( "wait 1.2" );
+		Assert.True( Hero.transform.forward.x > 0.95f, "pushed right: " + Hero.transform.forward );
+		Touch( stick, 0, -60 );
+		Assert.Equal( new Vector3( 0, -50, 0 ), Find( "slideObject" ).transform.localPosition );
+		Run( "wait 1.2" );
+		Assert.True( Hero.transform.forward.z < -0.95f, "pulled down: " + Hero.transform.forward );
+		Run( "release joystick", "wait 0.1" );
+		Assert.Equal( Vector3.zero, Find( "slideObject" ).transform.localPosition );
+
+		// The stick's own ring shows the dash cooldown.
+		Tap( Hero.transform.position.x + 6, Hero.transform.position.z );
+		Run( "wait 0.5" );
+		Assert.InRange( Find( "joystickDashFill" ).GetComponent<UIFilledSprite>().fillAmount, 0.2f, 0.3f );
+	}
+
+	void Tap( float x, float z )
+	{
+		Run( string.Format( CultureInfo.InvariantCulture, "tap {0} {1}", x, z ) );
+	}
+
+	[Fact]
+	public void TheLeftSchemeMirrorsStickAndBombAndTheStickHoldsStraightLetsGoAndRestsInPause()
+	{
+		SaveControls( 1 );
+		EnterMode( false );
+		Run( "wait 0.1" );
+		Vector2 stick = ScreenOf( "joystick" );
+		Assert.Equal( new Vector2( 120, 120 ), stick );
+		Assert.Equal( ScreenOf( "dashCD" ), ScreenOf( "bombCount" ) );
+		Assert.Equal( ScreenOf( "bombCount" ), ScreenOf( "bombTip" ) );
+		Assert.Equal( stick, ScreenOf( "joystickTip" ) );
+		Run( "wait 5" );
+
+		Touch( stick, -40, 0 );
+		Run( "wait 1.2" );
+		Assert.True( Hero.transform.forward.x < -0.95f, "pushed left: " + Hero.transform.forward );
+		// Held the way he runs, he runs straight on.
+		Touch( stick, -40, 0 );
+		Vector3 heading = Hero.transform.forward;
+		Run( "wait 0.5" );
+		Assert.Equal( heading.x, Hero.transform.forward.x, 2 );
+		Run( "release joystick", "wait 1.1" );
+		heading = Hero.transform.forward;
+		Run( "wait 0.3" );
+		Assert.Equal( heading.x, Hero.transform.forward.x, 4 );
+
+		// In pause the stick takes no touch.
+		Run( "esc" );
+		Touch( stick, 0, 40 );
+		Run( "esc", "wait 0.2" );
+		Assert.Equal( Vector3.zero, Find( "slideObject" ).transform.localPosition );
+		Assert.Equal( heading.x, Hero.transform.forward.x, 4 );
+	}
+
+	// ---- Job 23: music ----
+
+	/// <summary>Dashes through that guy where he stands, on a tile of that colour: its power-up.</summary>
+	void DashKillOn( QUALANOR_Floor.FloorColor color )
+	{
+		Vector3 from = Hero.transform.position;
+		Vector3 way = from.x > 0 ? Vector3.left : Vector3.right;
+		QUALANOR_OtherGuy thatGuy = QUALANOR_GameplayManager.ThatGuy;
+		thatGuy.transform.position = from + way * 6;
+		thatGuy.Tile.SetColor( color );
+		Tap( from.x + way.x * 12, from.z );
+		Assert.False( thatGuy.Alive );
+	}
+
+	static void Volumes( float loop, float rage, float slowmo )
+	{
+		Assert.Equal( loop, GameManager.instance.audio.volume, 2 );
+		Assert.Equal( rage, Game.rageMusic.volume, 2 );
+		Assert.Equal( slowmo, Game.slowmoMusic.volume, 2 );
+	}
+
+	[Fact]
+	public void TitleMusicInTheMenusTheGameplayLoopFadesInAndRageMusicFadesOverAndBack()
+	{
+		Start();
+		Run( "wait 1.1", "space" );
+		AudioSource music = GameManager.instance.audio;
+		Assert.Equal( "titleMusic", music.clip.name );
+		Assert.True( music.isPlaying );
+
+		EnterMode( false );
+		Run( "wait 0.03" );
+		Assert.Equal( "gameplayLoopMusic", music.clip.name );
+		Assert.True( music.isPlaying && Game.rageMusic.isPlaying && Game.slowmoMusic.isPlaying );
+		Run( "wait 2.5" );
+		Volumes( 0.5f, 0, 0 );
+		Run( "wait 2.6" );
+		Volumes( 1, 0, 0 );
+
+		DashKillOn( QUALANOR_Floor.FloorColor.RED );
+		Run( "wait 0.35" );
+		Assert.InRange( Game.rageMusic.volume, 0.4f, 0.6f );
+		Assert.InRange( music.volume, 0.4f, 0.6f );
+		Run( "wait 0.5" );
+		Volumes( 0, 1, 0 );
+		Run( "wait 4.5" );
+		Assert.InRange( music.volume, 0.3f, 0.7f );
+		Run( "wait 0.6" );
+		Volumes( 1, 0, 0 );
+		Assert.Same( music, AudioUtility.CurMusicSource );
+	}
+
+	[Fact]
+	public void RageOverSlowdownGoesBackToTheSlowdownMusicThenTheLoopWhenBothAreOver()
+	{
+		Play( false );
+		DashKillOn( QUALANOR_Floor.FloorColor.BLUE );
+		Run( "wait 1" );
+		Volumes( 0, 0, 1 );
+		DashKillOn( QUALANOR_Floor.FloorColor.RED );
+		Run( "wait 2.5" );
+		Volumes( 0, 1, 0 );
+		// A second slowdown only lengthens the first: rage keeps the music, then hands it back.
+		DashKillOn( QUALANOR_Floor.FloorColor.BLUE );
+		Run( "wait 4" );
+		Assert.True( Game.InSlowdown() && !Game.InRage() );
+		Volumes( 0, 0, 1 );
+		Run( "wait 2.2" );
+		Assert.False( Game.InSlowdown() );
+		Volumes( 1, 0, 0 );
+	}
+
+	// ---- Job 24: scene helpers ----
+
+	[Fact]
+	public void SceneHelpersFrameTheTitleFollowItsGuyAndInAGameTellTipsDepthsAndFalls()
+	{
+		Start();
+		Run( "wait 1.1", "space" );
+		Rect view = Camera.main.rect;
+		Assert.Equal( 0.25f, view.x, 4 );
+		Assert.Equal( 320 / 600f, view.y, 4 );
+		Assert.Equal( 0.5f, view.width, 4 );
+		Assert.Equal( 230 / 600f, view.height, 4 );
+		Transform follower = Find( "titleFollower" ).transform;
+		Transform titleGuy = Find( "thisGuy" ).transform;
+		Run( "wait 3" );
+		Assert.NotEqual( new Vector3( 0, 0, -8 ), follower.position );
+		Assert.InRange( ( titleGuy.position - follower.position ).magnitude, 0, 4.001f );
+
+		EnterMode( false );
+		Run( "wait 0.1" );
+		Assert.Contains( Text( "startupTips0" ), Find( "startupTips0" ).GetComponent<RandomLabel>().randomStrings );
+		Assert.Equal( "SPACE: BOMB", Text( "bombTip" ) );
+		Assert.Null( Find( "pauseButton" ) );
+		Assert.Equal( 42, Hero.GetBillboard.GetComponent<UISprite>().depth );
+		Assert.Equal( 58, Find( "startingGuys0" ).GetComponentInChildren<UISprite>().depth );
+		Assert.Equal( 26, Find( "startingGuys2" ).GetComponentInChildren<UISprite>().depth );
+		Run( "wait 6" );
+		Assert.Equal( (int)Mathf.Lerp( 74, 10, ( Hero.transform.position.z + 32 ) / 64 ), Hero.GetBillboard.GetComponent<UISprite>().depth );
+
+		// A coin dropped beyond the wall falls into the kill zone and is put away.
+		GameObject coin = Factory.Instantiate( Game.coin.GetComponent<Dispenser>().item, new Vector3( 48, 2, 0 ), Quaternion.identity );
+		Run( "wait 0.5" );
+		Assert.True( coin.activeSelf );
+		Run( "wait 1.5" );
+		Assert.False( coin.activeSelf );
+	}
+}
