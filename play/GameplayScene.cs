@@ -38,7 +38,13 @@ public static partial class Scenes
 			QUALANOR_OtherGuy.GuyType.ANGRY, QUALANOR_OtherGuy.GuyType.RICH, QUALANOR_OtherGuy.GuyType.COOL,
 			QUALANOR_OtherGuy.GuyType.SMART };
 		super.bossTypes = new QUALANOR_OtherGuy.GuyType[] { QUALANOR_OtherGuy.GuyType.IMPOSTER };
-		SharpenedRules( super );
+		// Swarms come sooner and last longer than classic's, and start on one free place in the
+		// crowd: each raises the guy limit for its length, so its guys have room.
+		super.minSwarmDelay = 10;
+		super.maxSwarmDelay = 20;
+		super.minSwarmDuration = 10;
+		super.maxSwarmDuration = 15;
+		super.swarmThreshold = 1;
 	}
 
 	/// <summary>The whole scene, with a game mode of type T on the manager object; returns the mode.</summary>
@@ -246,29 +252,35 @@ public static partial class Scenes
 		return music;
 	}
 
+	/// <summary>Body, sound, sprite, death effect, spawn cooldown (its message ends the spawn) and timed removal once dead.</summary>
+	static T Guy<T>( string name, GameObject parent, string animPrefix, GameObject deathEffect ) where T : QUALANOR_OtherGuy
+	{
+		T guy = Obj<T>( name, parent );
+		GuyBody( guy.gameObject, animPrefix, 0.75f );
+		guy.deathEffect = deathEffect;
+		guy.spawnCD = guy.gameObject.AddComponent<Cooldown>();
+		guy.spawnCD.cooldownDuration = 1;
+		guy.spawnCD.cooldownMessage = "Spawned";
+		guy.timedDestruction = guy.gameObject.AddComponent<TimedFactoryDestruction>();
+		guy.timedDestruction.delayTime = 3;
+		guy.timedDestruction.enabled = false;
+		return guy;
+	}
+
 	/// <summary>
-	/// What every other guy has: body, sound, spawn cooldown (its message ends the spawn), timed
-	/// removal once dead, awareness (its own kinematic body keeps its triggers off the guy), that-guy
-	/// marker (a press dashes to him) and sprite.
+	/// What every other guy has beyond Guy's parts: his speeds, awareness (its own kinematic body
+	/// keeps its triggers off the guy) and the that-guy marker (a press dashes to him).
 	/// </summary>
 	static T OtherGuy<T>( string name, GameObject parent, string animPrefix, GameObject deathEffect ) where T : QUALANOR_OtherGuy
 	{
-		T guy = Obj<T>( name, parent );
+		T guy = Guy<T>( name, parent, animPrefix, deathEffect );
 		GameObject go = guy.gameObject;
-		GuyBody( go, animPrefix, 0.75f );
 		guy.startingSpeed = 3;
 		guy.maxSpeed = 6;
 		guy.accelerationRate = 2;
 		guy.maxRotation = 90;
 		guy.startingRotation = 30;
 		guy.alertFade = 1;
-		guy.deathEffect = deathEffect;
-		guy.spawnCD = go.AddComponent<Cooldown>();
-		guy.spawnCD.cooldownDuration = 1;
-		guy.spawnCD.cooldownMessage = "Spawned";
-		guy.timedDestruction = go.AddComponent<TimedFactoryDestruction>();
-		guy.timedDestruction.delayTime = 3;
-		guy.timedDestruction.enabled = false;
 
 		GameObject awareness = Obj( "awareness", go );
 		awareness.layer = LayerMask.NameToLayer( "Awareness" );
@@ -334,9 +346,8 @@ public static partial class Scenes
 	/// <summary>The challenger: never that guy, on his own timer, drops a knife pickup when he dies.</summary>
 	static QUALANOR_ThisGuyImposter Imposter( GameObject prefabs, GameObject deathEffect )
 	{
-		QUALANOR_ThisGuyImposter imposter = Obj<QUALANOR_ThisGuyImposter>( "imposter", null );
+		QUALANOR_ThisGuyImposter imposter = Guy<QUALANOR_ThisGuyImposter>( "imposter", null, "Imposter", deathEffect );
 		GameObject go = imposter.gameObject;
-		GuyBody( go, "Imposter", 0.75f );
 		// His first swarm brings him in from a corner, facing the middle.
 		go.transform.position = new Vector3( -FieldHalf + 4, 0, FieldHalf - 4 );
 		go.transform.rotation = Quaternion.LookRotation( new Vector3( 1, 0, -1 ) );
@@ -351,13 +362,6 @@ public static partial class Scenes
 		imposter.thatGuyTime = 3;
 		imposter.notThatGuyTime = 1;
 		imposter.levelMod = 0.5f;
-		imposter.deathEffect = deathEffect;
-		imposter.spawnCD = go.AddComponent<Cooldown>();
-		imposter.spawnCD.cooldownDuration = 1;
-		imposter.spawnCD.cooldownMessage = "Spawned";
-		imposter.timedDestruction = go.AddComponent<TimedFactoryDestruction>();
-		imposter.timedDestruction.delayTime = 3;
-		imposter.timedDestruction.enabled = false;
 
 		QUALANOR_ImposterKnife knife = Obj<QUALANOR_ImposterKnife>( "imposterKnife", prefabs );
 		knife.gameObject.layer = LayerMask.NameToLayer( "Pickup" );

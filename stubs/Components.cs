@@ -127,11 +127,9 @@ namespace UnityEngine
 		public float playbackSpeed = 1;
 
 		public bool isPlaying { get; private set; }
-		public bool isPaused { get; private set; }
-
-		public void Play() { isPlaying = true; isPaused = false; }
-		public void Stop() { isPlaying = false; isPaused = false; }
-		public void Pause() { isPlaying = false; isPaused = true; }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+		public void Pause() { isPlaying = false; }
 		public void Clear() { }
 	}
 

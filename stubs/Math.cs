@@ -31,7 +31,6 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3( float x, float y, float z ) { this.x = x; this.y = y; this.z = z; }
-		public Vector3( float x, float y ) { this.x = x; this.y = y; z = 0; }
 
 		public float this[int i]
 		{
@@ -60,7 +59,6 @@ namespace UnityEngine
 		public static Vector3 Cross( Vector3 a, Vector3 b ) { return new Vector3( a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x ); }
 		public static Vector3 Reflect( Vector3 v, Vector3 n ) { return v - 2 * Dot( v, n ) * n; }
 		public static Vector3 Lerp( Vector3 a, Vector3 b, float t ) { t = Mathf.Clamp01( t ); return a + ( b - a ) * t; }
-		public static float Distance( Vector3 a, Vector3 b ) { return ( a - b ).magnitude; }
 
 		public static Vector3 operator +( Vector3 a, Vector3 b ) { return new Vector3( a.x + b.x, a.y + b.y, a.z + b.z ); }
 		public static Vector3 operator -( Vector3 a, Vector3 b ) { return new Vector3( a.x - b.x, a.y - b.y, a.z - b.z ); }
@@ -175,20 +173,6 @@ namespace UnityEngine
 			return m > 0 ? new Quaternion( x / m, y / m, z / m, w / m ) : identity;
 		}
 
-		public static Quaternion Slerp( Quaternion a, Quaternion b, float t )
-		{
-			t = Mathf.Clamp01( t );
-			float d = Dot( a, b );
-			if ( d < 0 )
-			{
-				b = new Quaternion( -b.x, -b.y, -b.z, -b.w );
-				d = -d;
-			}
-			return new Quaternion( a.x + ( b.x - a.x ) * t, a.y + ( b.y - a.y ) * t, a.z + ( b.z - a.z ) * t, a.w + ( b.w - a.w ) * t ).Normalized();
-		}
-
-		public static Quaternion Lerp( Quaternion a, Quaternion b, float t ) { return Slerp( a, b, t ); }
-
 		/// <summary>Angles in degrees, each in 0..360, such that Euler(eulerAngles) gives this rotation back.</summary>
 		public Vector3 eulerAngles
 		{
@@ -233,7 +217,6 @@ namespace UnityEngine
 		public Color( float r, float g, float b ) : this( r, g, b, 1 ) { }
 
 		public static Color white { get { return new Color( 1, 1, 1 ); } }
-		public static Color black { get { return new Color( 0, 0, 0 ); } }
 
 		public static Color Lerp( Color x, Color y, float t )
 		{
@@ -310,7 +293,6 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
 
 		public static float Sin( float f ) { return (float)Math.Sin( f ); }
 		public static float Cos( float f ) { return (float)Math.Cos( f ); }
@@ -321,12 +303,10 @@ namespace UnityEngine
 		public static int Abs( int i ) { return Math.Abs( i ); }
 		public static float Pow( float f, float p ) { return (float)Math.Pow( f, p ); }
 		public static float Ceil( float f ) { return (float)Math.Ceiling( f ); }
-		public static float Floor( float f ) { return (float)Math.Floor( f ); }
 		public static int CeilToInt( float f ) { return (int)Math.Ceiling( f ); }
 		public static int FloorToInt( float f ) { return (int)Math.Floor( f ); }
 		public static int RoundToInt( float f ) { return (int)Math.Round( f, MidpointRounding.ToEven ); }
 		public static float Round( float f ) { return (float)Math.Round( f, MidpointRounding.ToEven ); }
-		public static float Sign( float f ) { return f >= 0 ? 1 : -1; }
 		public static float Min( float a, float b ) { return a < b ? a : b; }
 		public static float Max( float a, float b ) { return a > b ? a : b; }
 		public static int Min( int a, int b ) { return a < b ? a : b; }
@@ -335,10 +315,6 @@ namespace UnityEngine
 		public static int Clamp( int v, int min, int max ) { return v < min ? min : ( v > max ? max : v ); }
 		public static float Clamp01( float v ) { return Clamp( v, 0, 1 ); }
 		public static float Lerp( float a, float b, float t ) { return a + ( b - a ) * Clamp01( t ); }
-		public static float MoveTowards( float cur, float target, float maxDelta )
-		{
-			return Abs( target - cur ) <= maxDelta ? target : cur + Sign( target - cur ) * maxDelta;
-		}
 	}
 
 	/// <summary>Seedable, so a run or a test can be repeated.</summary>
@@ -365,8 +341,6 @@ namespace UnityEngine
 			return min + (float)rng.NextDouble() * ( max - min );
 		}
 
-		public static float value { get { return (float)rng.NextDouble(); } }
-
 		public static Vector3 insideUnitSphere
 		{
 			get
@@ -376,19 +350,6 @@ namespace UnityEngine
 				{
 					v = new Vector3( Range( -1f, 1f ), Range( -1f, 1f ), Range( -1f, 1f ) );
 				} while ( v.sqrMagnitude > 1 );
-				return v;
-			}
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				Vector2 v;
-				do
-				{
-					v = new Vector2( Range( -1f, 1f ), Range( -1f, 1f ) );
-				} while ( v.magnitude > 1 );
 				return v;
 			}
 		}

@@ -28,7 +28,6 @@ namespace UnityEngine
 	public abstract class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger = true;
 		public Vector3 center;
 
 		/// <summary>World-space axis-aligned bounds.</summary>

@@ -75,11 +75,7 @@ namespace UnityEngine
 
 		public static bool GetKeyDown( KeyCode key ) { return keys.Contains( key ); }
 
-		public static bool GetKey( KeyCode key ) { return keys.Contains( key ); }
-
 		public static bool anyKey { get { return any; } }
-
-		public static bool anyKeyDown { get { return any; } }
 
 		public static void SetAxis( string axisName, float value )
 		{
@@ -176,7 +172,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log( object message ) { Console.WriteLine( message ); }
-		public static void LogWarning( object message ) { Console.WriteLine( "Warning: " + message ); }
 		public static void LogError( object message ) { Console.WriteLine( "Error: " + message ); }
 	}
 }

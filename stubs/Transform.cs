@@ -1,13 +1,10 @@
 // Stand-in for the Unity engine's Transform: parent and children, local and world position,
 // rotation and scale. Reparenting keeps the world pose, as in the engine.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform m_Parent;
 		internal List<Transform> m_Children = new List<Transform>();
@@ -54,12 +51,6 @@ namespace UnityEngine
 		{
 			get { return rotation.eulerAngles; }
 			set { rotation = Quaternion.Euler( value ); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return m_LocalRotation.eulerAngles; }
-			set { m_LocalRotation = Quaternion.Euler( value ); }
 		}
 
 		public Vector3 forward
@@ -139,17 +130,8 @@ namespace UnityEngine
 
 		public Transform Find( string childName )
 		{
-			foreach ( Transform child in m_Children )
-			{
-				if ( child.name == childName )
-				{
-					return child;
-				}
-			}
-			return null;
+			return m_Children.Find( child => child.name == childName );
 		}
-
-		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
 		public Vector3 TransformPoint( Vector3 p )
 		{
@@ -165,27 +147,11 @@ namespace UnityEngine
 
 		public Vector3 TransformDirection( Vector3 d ) { return rotation * d; }
 
-		public Vector3 InverseTransformDirection( Vector3 d ) { return Quaternion.Inverse( rotation ) * d; }
 
-		public void Rotate( Vector3 axis, float angle ) { Rotate( axis, angle, Space.Self ); }
-
-		public void Rotate( Vector3 axis, float angle, Space relativeTo )
-		{
-			if ( relativeTo == Space.Self )
-			{
-				m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis( angle, axis );
-			}
-			else
-			{
-				rotation = Quaternion.AngleAxis( angle, axis ) * rotation;
-			}
-		}
+		/// <summary>About an axis of its own.</summary>
+		public void Rotate( Vector3 axis, float angle ) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis( angle, axis ); }
 
 		public void Rotate( Vector3 eulerAngles ) { m_LocalRotation = m_LocalRotation * Quaternion.Euler( eulerAngles ); }
-
-		public void Rotate( float x, float y, float z ) { Rotate( new Vector3( x, y, z ) ); }
-
-		public void Translate( Vector3 translation ) { position += rotation * translation; }
 
 		public void LookAt( Transform target ) { LookAt( target.position, Vector3.up ); }
 
