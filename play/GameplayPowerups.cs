@@ -27,8 +27,11 @@ public static partial class Scenes
 		manager.pointsPopup.AddComponent<LayerLabel>();
 		Obj<UILabel>( "pointsLabel", manager.pointsPopup );
 
-		manager.yinYangEffect = Effect( "yinYangEffect", prefabs, 1 );
+		// The guy's death spins this root, so the billboard sits on a child that it turns.
+		manager.yinYangEffect = Obj( "yinYangEffect", prefabs );
+		manager.yinYangEffect.AddComponent<TimedFactoryDestruction>().delayTime = 1;
 		manager.yinYangEffect.AddComponent<RandomSpin>();
+		Obj<Billboard>( "sprite", manager.yinYangEffect ).gameObject.AddComponent<UISprite>();
 		Obj<TrailRenderer>( "trail", manager.yinYangEffect ).gameObject.AddComponent<LinearMove>();
 		manager.shockwaveEffect = Effect( "shockwaveEffect", prefabs, 1 );
 		manager.throwingKnifeEffect = Effect( "throwingKnifeEffect", prefabs, 1 );

@@ -335,12 +335,20 @@ public static partial class Scenes
 		bottle.gameObject.AddComponent<Rigidbody>();
 		bottle.gameObject.AddComponent<SphereCollider>().radius = 0.25f;
 		bottle.gameObject.AddComponent<AudioSource>().clip = Clip( "bottleBreak" );
-		GameObject sprite = Obj( "sprite", bottle.gameObject, new Vector3( 0, 1, 0 ) );
-		sprite.AddComponent<UISprite>();
-		sprite.AddComponent<RandomSpin>();
-		sprite.AddComponent<Billboard>();
+		SpinningSprite( bottle.gameObject );
 		bottle.shatterEffect = Effect( "shatterEffect", prefabs, 0.5f );
 		return bottle.gameObject;
+	}
+
+	/// <summary>
+	/// A billboarded sprite under a spinning pivot: the billboard keeps facing the camera and, with
+	/// its up read in the pivot's space, turns as the pivot spins.
+	/// </summary>
+	static void SpinningSprite( GameObject go )
+	{
+		GameObject spin = Obj( "spin", go, new Vector3( 0, 1, 0 ) );
+		spin.AddComponent<RandomSpin>();
+		Obj<Billboard>( "sprite", spin ).gameObject.AddComponent<UISprite>();
 	}
 
 	/// <summary>The challenger: never that guy, on his own timer, drops a knife pickup when he dies.</summary>
@@ -370,10 +378,7 @@ public static partial class Scenes
 		knife.gameObject.AddComponent<SphereCollider>().radius = 0.5f;
 		knife.gameObject.AddComponent<AudioSource>().clip = Clip( "knifeLand" );
 		knife.gameObject.AddComponent<FakeGravity>().fakeGravity = new Vector3( 0, -20, 0 );
-		GameObject sprite = Obj( "sprite", knife.gameObject, new Vector3( 0, 1, 0 ) );
-		sprite.AddComponent<UISprite>();
-		sprite.AddComponent<RandomSpin>();
-		sprite.AddComponent<Billboard>();
+		SpinningSprite( knife.gameObject );
 		knife.pickupEffect = Effect( "knifePickupEffect", prefabs, 0.5f );
 		imposter.knife = knife.gameObject;
 

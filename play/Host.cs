@@ -48,13 +48,18 @@ public static class Host
 			break;
 		case "type": Input.Type( rest + "\n" ); break;
 		case "send":
+			GameObject target = Named( words[1] );
+			if ( target == null )
+			{
+				break;
+			}
 			if ( words.Length > 3 )
 			{
-				Named( words[1] ).SendMessage( words[2], Value( words[3] ) );
+				target.SendMessage( words[2], Value( words[3] ) );
 			}
 			else
 			{
-				Named( words[1] ).SendMessage( words[2] );
+				target.SendMessage( words[2] );
 			}
 			break;
 		case "wait":

@@ -25,15 +25,16 @@ public static partial class Scenes
 		menu.thisGuy = TitleGuy();
 		TitleHelpers( menu );
 
-		// The title effect comes on when the title has settled, a timer's message.
-		TimedActivation titleTimer = Obj<TimedActivation>( "titleTimer", null );
+		// The title effect comes on when the title has settled, a timer's message; the timer runs
+		// once the splash has shown the menu.
+		TimedActivation titleTimer = Obj<TimedActivation>( "titleTimer", menu.gameObject );
 		titleTimer.duration = 2;
 		titleTimer.messageTarget = menu.gameObject;
 		titleTimer.finishMessage = "ActivateEffect";
 
 		QUALANOR_SplashScreen splash = Obj<QUALANOR_SplashScreen>( "splash", null );
 		splash.gameObject.AddComponent<TimedActivation>().duration = 4;
-		splash.deactivatedObjects = new GameObject[] { menu.cursor, menu.muteButton.gameObject,
+		splash.deactivatedObjects = new GameObject[] { menu.gameObject, menu.cursor, menu.muteButton.gameObject,
 			menu.optionObjects[0], menu.optionObjects[1], menu.optionObjects[2], menu.optionObjects[3], menu.optionObjects[4] };
 	}
 

@@ -56,7 +56,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The options panel (control-scheme check boxes, mute, credits, a music button) and the credits
+	/// The options panel (control-scheme check boxes, mute, credits, a music button, back) and the credits
 	/// panel with its own music. QUALANOR_Options hides the credits and their return button at start.
 	/// The control choices are the message `send optionsMenu ControlsButtonPressed 0|1|2`.
 	/// </summary>
@@ -70,6 +70,7 @@ public static partial class Scenes
 		menu.muteButton = Button( "muteButton", menu.options, "", menu.gameObject, "MutePressed" ).AddComponent<ToggleLabel>();
 		menu.muteButton.toggleStrings = new string[] { "MUTE: ON", "MUTE: OFF" };
 		Button( "creditsButton", menu.options, "CREDITS", menu.gameObject, "CreditsPressed" );
+		Button( "backButton", menu.options, "BACK", menu.gameObject, "ReturnPressed" );
 		GameObject music = Label( "changeMusicButton", menu.options, "MUSIC" ).gameObject;
 		music.AddComponent<BoxCollider>();
 		music.AddComponent<ChangeMusicButton>().song = Clip( "themeMusic", 60 );

@@ -26,8 +26,7 @@ public class Attractor : MonoBehaviour {
 	}
 	
 	void OnEnable () {
-		// Sets the field directly, so curSpeed is left as it was.
-		attractedTo = null;	
+		AttractedTo = null;	
 	}
 
 	void FixedUpdate () {

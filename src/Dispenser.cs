@@ -46,8 +46,6 @@ public class Dispenser : MonoBehaviour
 	
 	public void BeginDispensing()
 	{
-		dispensing = true;
-		
 		// Instantiate all objects immediately
 		if ( delayTime == 0 )
 		{
@@ -63,6 +61,7 @@ public class Dispenser : MonoBehaviour
 		}
 		else
 		{	
+			dispensing = true;
 			Dispense();
 		}
 	}

@@ -52,8 +52,16 @@ public static class Factory
 		if (obj == null)
 			return;
 
+		// Its pool counts it as put away while it is told, so what it reports leaves it out.
+		ObjectCache cache = GetCacheFromInstance(obj);
+		if (cache != null)
+			cache.leaving = obj;
+
 		obj.SendMessage("OnFactoryDestroy");
 		obj.SetActive(false);
+
+		if (cache != null)
+			cache.leaving = null;
 	}
 
 	/// <summary>

@@ -14,6 +14,11 @@ public class ObjectCache
 	/// </summary>
 	public int size = 20;
 
+	/// <summary>
+	/// The instance that Factory.Destroy is putting away: no longer counted as active.
+	/// </summary>
+	public GameObject leaving;
+
 	List<GameObject> instances = new List<GameObject>();
 
 	internal ObjectCache(GameObject prefab)
@@ -35,7 +40,7 @@ public class ObjectCache
 		int active = 0;
 		for (int i = 0; i < instances.Count; i++)
 		{
-			if (instances[i].activeSelf)
+			if (instances[i].activeSelf && instances[i] != leaving)
 				active++;
 		}
 

@@ -881,7 +881,7 @@ public class QUALANOR_GameplayManager : Manager
 			}
 			else
 			{
-				guyPrefabs.SetWeightMod(guy, 1 - cache.GetPercentActive());
+				guyPrefabs.SetWeightMod(cache.prefab, 1 - cache.GetPercentActive());
 			}
 		}
 		else

@@ -1,15 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Spins its transform at speed degrees per second (times timeScale) about a random axis, or its
-/// forward axis, while spinning and enabled. With spinOnEnable the spin starts whenever the
-/// component is enabled; Deactivate stops it and restores the rotation from Activate.
+/// Spins its transform at speed degrees per second (times timeScale) about a random axis while
+/// spinning and enabled. With spinOnEnable the spin starts whenever the component is enabled;
+/// Deactivate stops it and restores the rotation from Activate.
 /// </summary>
 public class RandomSpin : MonoBehaviour
 {
 	public float speed = 360.0f;
 	public float timeScale = 1;
-	public bool aboutForward;
 	public bool spinOnEnable = true;
 
 	bool spinning;
@@ -39,12 +38,9 @@ public class RandomSpin : MonoBehaviour
 		spinning = true;
 
 		axis = Vector3.forward;
-		if (!aboutForward)
-		{
-			Vector3 r = Random.insideUnitSphere;
-			if (r.magnitude > 0.001f)
-				axis = r.normalized;
-		}
+		Vector3 r = Random.insideUnitSphere;
+		if (r.magnitude > 0.001f)
+			axis = r.normalized;
 	}
 
 	public void Deactivate()

@@ -74,7 +74,8 @@ public class MenuTests : GameTest
 	public void SplashHidesOnAKeyAfterItsFirstSecondOrItsTimerAndNotOnALaterVisit()
 	{
 		Start();
-		Run( "wait 0.5", "space" );
+		Run( "wait 0.5", "enter" );
+		Assert.Equal( "QUALANOR_MainMenu", LastLevel() );
 		Assert.NotNull( Find( "splash" ) );
 		Assert.Null( Find( "optionObjects0" ) );
 		Run( "wait 0.6", "space" );

@@ -378,7 +378,7 @@ public class PowerupTests : GameTest
 		Assert.Equal( "COINS!", Text( "YELLOW" ) );
 		Run( "wait 0.3" );
 		List<QUALANOR_PointsPickup> coins = All<QUALANOR_PointsPickup>();
-		Assert.InRange( coins.Count, 3, 6 );
+		Assert.InRange( coins.Count, 3, 5 );
 		Assert.All( coins, c => Assert.True( Flat( c.transform.position - fell ) < 0.1f ) );
 		ThisGuy.transform.position = coins[0].transform.position + ThisGuy.transform.forward * 3 + Vector3.up * 0.15f;
 		Run( "wait 1" );
@@ -395,6 +395,35 @@ public class PowerupTests : GameTest
 		Run( "wait 0.6" );
 		Assert.True( Manager.baseScore > score );
 		Assert.Equal( 0, ( Manager.baseScore - score ) % 31 );
+	}
+
+	[Fact]
+	public void AKindsWeightIsBackToOneWithNoneAliveABurstKeepsItsRangeAndAReusedCoinIsPulledFromItsStartingSpeed()
+	{
+		Play( false );
+		Run( "wait 3" );
+		Manager.curGuysLimit = 0;
+		All<QUALANOR_OtherGuy>().ForEach( g => { if ( !g.IsThatGuy ) Manager.KnifedAGuy( g, QUALANOR_GameplayManager.CauseOfDeath.SHOCKWAVE ); } );
+		QUALANOR_OtherGuy.GuyType left = QUALANOR_GameplayManager.ThatGuy.GetGuyType();
+		for ( int i = 0; i < Manager.guyPrefabs.objectSet.Length; ++i )
+		{
+			Assert.True( Manager.guyPrefabs.objectSet[i].GetComponent<QUALANOR_OtherGuy>().GetGuyType() == left || Manager.guyPrefabs.weightMods[i] == 1 );
+		}
+
+		// Two bursts, the second reusing the first's coins once this guy has pulled them in.
+		for ( int burst = 0; burst < 2; ++burst )
+		{
+			ThisGuy.transform.position = ThisGuy.transform.forward * -16;
+			UnityEngine.Object.Instantiate( Manager.coin, Vector3.up, Quaternion.identity );
+			Run( "wait 0.5" );
+			List<QUALANOR_PointsPickup> coins = All<QUALANOR_PointsPickup>();
+			Assert.InRange( coins.Count, 3, 5 );
+			ThisGuy.transform.position = coins[0].transform.position + ThisGuy.transform.forward * 3 + Vector3.up * 0.15f;
+			Run( "wait 0.06" );
+			Assert.InRange( coins[0].rigidbody.velocity.magnitude, 4.9f, 6.2f );
+			Run( "wait 1" );
+			Assert.False( coins[0].gameObject.activeSelf );
+		}
 	}
 
 	[Fact]
