@@ -21,7 +21,7 @@ public class ObjectCache
 
 	List<GameObject> instances = new List<GameObject>();
 
-	internal ObjectCache(GameObject prefab)
+	public ObjectCache(GameObject prefab)
 	{
 		this.prefab = prefab;
 	}
@@ -50,7 +50,7 @@ public class ObjectCache
 	/// <summary>
 	/// An inactive instance ready for reuse, or null when every instance is in use.
 	/// </summary>
-	internal GameObject GetInactive()
+	public GameObject GetInactive()
 	{
 		DropDestroyed();
 
@@ -63,12 +63,12 @@ public class ObjectCache
 		return null;
 	}
 
-	internal void Add(GameObject instance)
+	public void Add(GameObject instance)
 	{
 		instances.Add(instance);
 	}
 
-	internal bool Contains(GameObject instance)
+	public bool Contains(GameObject instance)
 	{
 		DropDestroyed();
 

@@ -16,9 +16,6 @@ public class TimedDestruction : MonoBehaviour
 		timer += Time.deltaTime;
 
 		if (timer >= delayTime)
-		{
 			Destroy(gameObject);
-			enabled = false;
-		}
 	}
 }

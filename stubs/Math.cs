@@ -14,7 +14,6 @@ namespace UnityEngine
 		public float magnitude { get { return Mathf.Sqrt( x * x + y * y ); } }
 		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? new Vector2( x / m, y / m ) : zero; } }
 
-		public static Vector2 operator +( Vector2 a, Vector2 b ) { return new Vector2( a.x + b.x, a.y + b.y ); }
 		public static Vector2 operator -( Vector2 a, Vector2 b ) { return new Vector2( a.x - b.x, a.y - b.y ); }
 		public static Vector2 operator *( Vector2 a, float d ) { return new Vector2( a.x * d, a.y * d ); }
 		public static bool operator ==( Vector2 a, Vector2 b ) { return ( a - b ).magnitude < 1e-5f; }
@@ -114,14 +113,6 @@ namespace UnityEngine
 			return new Quaternion( axis.x * s, axis.y * s, axis.z * s, Mathf.Cos( h ) );
 		}
 
-		/// <summary>Z, then X, then Y, as the engine applies Euler angles.</summary>
-		public static Quaternion Euler( float x, float y, float z )
-		{
-			return AngleAxis( y, Vector3.up ) * AngleAxis( x, Vector3.right ) * AngleAxis( z, Vector3.forward );
-		}
-
-		public static Quaternion Euler( Vector3 e ) { return Euler( e.x, e.y, e.z ); }
-
 		public static Quaternion LookRotation( Vector3 forward ) { return LookRotation( forward, Vector3.up ); }
 
 		public static Quaternion LookRotation( Vector3 forward, Vector3 up )
@@ -173,7 +164,7 @@ namespace UnityEngine
 			return m > 0 ? new Quaternion( x / m, y / m, z / m, w / m ) : identity;
 		}
 
-		/// <summary>Angles in degrees, each in 0..360, such that Euler(eulerAngles) gives this rotation back.</summary>
+		/// <summary>Angles in degrees, each in 0..360, applied Z, then X, then Y, as the engine does.</summary>
 		public Vector3 eulerAngles
 		{
 			get
@@ -300,7 +291,6 @@ namespace UnityEngine
 		public static float Atan2( float y, float x ) { return (float)Math.Atan2( y, x ); }
 		public static float Sqrt( float f ) { return (float)Math.Sqrt( f ); }
 		public static float Abs( float f ) { return Math.Abs( f ); }
-		public static int Abs( int i ) { return Math.Abs( i ); }
 		public static float Pow( float f, float p ) { return (float)Math.Pow( f, p ); }
 		public static float Ceil( float f ) { return (float)Math.Ceiling( f ); }
 		public static int CeilToInt( float f ) { return (int)Math.Ceiling( f ); }
@@ -309,7 +299,6 @@ namespace UnityEngine
 		public static float Round( float f ) { return (float)Math.Round( f, MidpointRounding.ToEven ); }
 		public static float Min( float a, float b ) { return a < b ? a : b; }
 		public static float Max( float a, float b ) { return a > b ? a : b; }
-		public static int Min( int a, int b ) { return a < b ? a : b; }
 		public static int Max( int a, int b ) { return a > b ? a : b; }
 		public static float Clamp( float v, float min, float max ) { return v < min ? min : ( v > max ? max : v ); }
 		public static int Clamp( int v, int min, int max ) { return v < min ? min : ( v > max ? max : v ); }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public const float FrameTime = 1f / 35f;
 
 		static Dictionary<string, Action> builders = new Dictionary<string, Action>();
-		static List<string> sceneOrder = new List<string>();
 		static List<GameObject> objects = new List<GameObject>();
 		static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static List<Object> toDestroy = new List<Object>();
@@ -28,17 +27,11 @@ namespace UnityEngine
 		public static Action<string> LevelLoading;
 
 		public static bool QuitRequested { get; private set; }
-		public static string LoadedLevel { get; private set; }
 
 		internal static List<GameObject> Objects { get { return objects; } }
-		internal static List<MonoBehaviour> Behaviours { get { return behaviours; } }
 
 		public static void Register( string scene, Action builder )
 		{
-			if ( !builders.ContainsKey( scene ) )
-			{
-				sceneOrder.Add( scene );
-			}
 			builders[scene] = builder;
 		}
 
@@ -58,7 +51,6 @@ namespace UnityEngine
 			toDestroy.Clear();
 			delayedDestroys.Clear();
 			pendingLevel = null;
-			LoadedLevel = null;
 			QuitRequested = false;
 			Time.Reset();
 			Input.Clear();
@@ -111,7 +103,6 @@ namespace UnityEngine
 					DestroyNow( go );
 				}
 			}
-			LoadedLevel = level;
 			if ( LevelLoading != null )
 			{
 				LevelLoading( level );
@@ -133,12 +124,11 @@ namespace UnityEngine
 					Activate( go );
 				}
 			}
-			int index = sceneOrder.IndexOf( level );
 			foreach ( GameObject go in objects.ToArray() )
 			{
 				if ( go.activeInHierarchy )
 				{
-					Send( go, "OnLevelWasLoaded", index, true );
+					Send( go, "OnLevelWasLoaded", null, false );
 				}
 			}
 		}
@@ -151,16 +141,8 @@ namespace UnityEngine
 			RunStarts();
 			if ( Time.timeScale > 0 )
 			{
-				Time.inFixedStep = true;
-				try
-				{
-					Broadcast( "FixedUpdate" );
-					Physics.Step();
-				}
-				finally
-				{
-					Time.inFixedStep = false;
-				}
+				Broadcast( "FixedUpdate" );
+				Physics.Step();
 			}
 			Broadcast( "Update" );
 			Broadcast( "LateUpdate" );

@@ -12,8 +12,6 @@ namespace UnityEngine
 		static float scale = 1;
 		static float frameDelta;
 
-		internal static bool inFixedStep;
-
 		public static float timeScale
 		{
 			get { return scale; }
@@ -25,11 +23,9 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get { return frameDelta; } }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static int frameCount { get; private set; }
 
 		internal static void BeginFrame()
 		{
-			frameCount++;
 			realtimeSinceStartup += PlayerLoop.FrameTime;
 			frameDelta = PlayerLoop.FrameTime * scale;
 			time += frameDelta;
@@ -41,16 +37,12 @@ namespace UnityEngine
 			frameDelta = 0;
 			time = 0;
 			realtimeSinceStartup = 0;
-			frameCount = 0;
-			inFixedStep = false;
 		}
 	}
 
 	public enum KeyCode
 	{
-		None, Backspace, Tab, Return, Escape, Space,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow, DownArrow, RightArrow, LeftArrow
+		Return, Escape, Space, C, P, UpArrow, DownArrow, RightArrow, LeftArrow
 	}
 
 	/// <summary>What the player did this frame; the host sets it, the frame clears it.</summary>
@@ -118,8 +110,7 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, WindowsWebPlayer, WindowsEditor,
-		IPhonePlayer, Android, LinuxPlayer, FlashPlayer, NaCl, MetroPlayerARM
+		OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, LinuxPlayer
 	}
 
 	public class AsyncOperation
@@ -148,8 +139,6 @@ namespace UnityEngine
 				return path;
 			}
 		}
-
-		public static string loadedLevelName { get { return PlayerLoop.LoadedLevel; } }
 
 		public static void Quit() { PlayerLoop.RequestQuit(); }
 

@@ -47,17 +47,8 @@ namespace UnityEngine
 			get { return m_Parent == null ? m_LocalScale : Vector3.Scale( m_Parent.lossyScale, m_LocalScale ); }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler( value ); }
-		}
-
-		public Vector3 forward
-		{
-			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation( value ); }
-		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
@@ -151,11 +142,7 @@ namespace UnityEngine
 		/// <summary>About an axis of its own.</summary>
 		public void Rotate( Vector3 axis, float angle ) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis( angle, axis ); }
 
-		public void Rotate( Vector3 eulerAngles ) { m_LocalRotation = m_LocalRotation * Quaternion.Euler( eulerAngles ); }
-
 		public void LookAt( Transform target ) { LookAt( target.position, Vector3.up ); }
-
-		public void LookAt( Transform target, Vector3 worldUp ) { LookAt( target.position, worldUp ); }
 
 		public void LookAt( Vector3 worldPosition ) { LookAt( worldPosition, Vector3.up ); }
 

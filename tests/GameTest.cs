@@ -84,20 +84,34 @@ public abstract class GameTest : IDisposable
 	protected static QUALANOR_GameplayManager.GameplayState State { get { return QUALANOR_GameplayManager.GetGameplayState; } }
 
 	/// <summary>
-	/// As a player: past the splash, start, Classic. Returns with the scene built (through the
-	/// loading scene) and its first frame not yet run.
+	/// From the main menu's START: the mode menu, one page right for Sharpened, its scene. Returns
+	/// with the scene built (through the loading scene) and its first frame not yet run.
 	/// </summary>
+	protected void EnterMode( bool sharpened )
+	{
+		Run( "enter", "wait 0.5" );
+		if ( sharpened )
+		{
+			Run( "right", "wait 0.1" );
+		}
+		Run( "enter", "wait 0.03" );
+		Assert.Equal( sharpened ? "QUALANOR_GameplaySuper" : "QUALANOR_Gameplay", LastLevel() );
+	}
+
+	/// <summary>As a player: past the splash, start, Classic, up to its scene's first frame.</summary>
 	protected void PlayClassic()
 	{
 		Start();
-		Run( "wait 1.1", "space", "enter", "wait 0.5", "enter", "wait 0.03" );
-		Assert.Equal( "QUALANOR_Gameplay", Application.loadedLevelName );
+		Run( "wait 1.1", "space" );
+		EnterMode( false );
 	}
 
-	/// <summary>A classic game past its five-second countdown.</summary>
-	protected void PlayClassicPastCountdown()
+	/// <summary>As a player: past the splash, into the mode, past its five-second countdown.</summary>
+	protected void Play( bool sharpened )
 	{
-		PlayClassic();
+		Start();
+		Run( "wait 1.1", "space" );
+		EnterMode( sharpened );
 		Run( "wait 5.1" );
 		Assert.Equal( QUALANOR_GameplayManager.GameplayState.MAIN, State );
 	}
@@ -108,12 +122,12 @@ public abstract class GameTest : IDisposable
 		guy.transform.position = ThisGuy.transform.position + ThisGuy.transform.forward * distance;
 	}
 
-	/// <summary>A live guy that is not that guy.</summary>
+	/// <summary>A live, fully spawned guy that is not that guy.</summary>
 	protected static QUALANOR_OtherGuy WrongGuy( QUALANOR_OtherGuy not )
 	{
 		foreach ( QUALANOR_OtherGuy guy in (QUALANOR_OtherGuy[])UnityEngine.Object.FindObjectsOfType( typeof( QUALANOR_OtherGuy ) ) )
 		{
-			if ( guy.Alive && !guy.IsThatGuy && guy != not && guy.canBeThatGuy )
+			if ( guy.Alive && !guy.IsThatGuy && guy != not && guy.canBeThatGuy && guy.gameObject.layer == LayerMask.NameToLayer( "Enemy" ) )
 			{
 				return guy;
 			}
@@ -121,10 +135,10 @@ public abstract class GameTest : IDisposable
 		throw new InvalidOperationException( "no wrong guy" );
 	}
 
-	/// <summary>A touch on the floor at (x, 0, z).</summary>
-	protected void Tap( float x, float z )
+	/// <summary>A touch on the floor under that point.</summary>
+	protected void Tap( Vector3 at )
 	{
-		Run( string.Format( CultureInfo.InvariantCulture, "tap {0} {1}", x, z ) );
+		Run( string.Format( CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.z ) );
 	}
 
 	protected void RunUntil( Func<bool> done, float maxSeconds )

@@ -55,7 +55,7 @@ public class GameplayTests : GameTest
 	[Fact]
 	public void RunningIntoThatGuyScoresAddsTimeAndMultiThenWrongGuysCostLessEachInARow()
 	{
-		PlayClassicPastCountdown();
+		Play( false );
 		QUALANOR_OtherGuy thatGuy = QUALANOR_GameplayManager.ThatGuy;
 		PutAhead( thatGuy, 1.5f );
 		float time = Manager.curTime;
@@ -96,7 +96,7 @@ public class GameplayTests : GameTest
 	[Fact]
 	public void TurnButtonsTurnThisGuyAndTheWallBouncesHim()
 	{
-		PlayClassicPastCountdown();
+		Play( false );
 		Assert.Equal( Vector3.forward, ThisGuy.transform.forward );
 
 		// Straight on to the wall at z 32, and back.
@@ -120,7 +120,7 @@ public class GameplayTests : GameTest
 	[Fact]
 	public void ATapDashesThereKnifingThatGuyOnThePathWithItsTilePowerUpAndCooldownRefusesTheNext()
 	{
-		PlayClassicPastCountdown();
+		Play( false );
 		QUALANOR_OtherGuy thatGuy = QUALANOR_GameplayManager.ThatGuy;
 		Vector3 from = ThisGuy.transform.position;
 		thatGuy.transform.position = from + new Vector3( 6, 0, 0 );
@@ -129,7 +129,7 @@ public class GameplayTests : GameTest
 		Assert.True( message == "BLACK" || message == "WHITE" );
 
 		// The dash lands before the frame, whose step then carries him on a little.
-		Tap( from.x + 12, from.z );
+		Tap( from + Vector3.right * 12 );
 		Assert.InRange( ThisGuy.transform.position.x, from.x + 12, from.x + 12.5f );
 		Assert.Equal( from.z, ThisGuy.transform.position.z, 3 );
 		Assert.Equal( Vector3.right, ThisGuy.transform.forward );
@@ -143,25 +143,25 @@ public class GameplayTests : GameTest
 		// A dash with no kill starts the cooldown; a tap during it is refused.
 		Run( "wait 0.5" );
 		Vector3 at = ThisGuy.transform.position;
-		Tap( at.x, at.z - 8 );
+		Tap( at + Vector3.back * 8 );
 		Assert.InRange( ThisGuy.transform.position.z, at.z - 8.5f, at.z - 8 );
 		Run( "wait 0.1" );
 		Assert.False( ThisGuy.dashCD.isCool() );
 		at = ThisGuy.transform.position;
-		Tap( at.x + 8, at.z );
+		Tap( at + Vector3.right * 8 );
 		Assert.True( ( ThisGuy.transform.position - at ).magnitude < 1 );
 		Assert.True( Find( "dashCD" ).GetComponent<Shake>().shaking );
 
 		Run( "wait 2" );
 		at = ThisGuy.transform.position;
-		Tap( at.x + 8, at.z );
+		Tap( at + Vector3.right * 8 );
 		Assert.InRange( ThisGuy.transform.position.x, at.x + 8, at.x + 8.5f );
 	}
 
 	[Fact]
 	public void EscPausesWithTheMenuEnterResumesAndExitReturnsToTheMainMenu()
 	{
-		PlayClassicPastCountdown();
+		Play( false );
 		Run( "esc" );
 		Assert.Equal( QUALANOR_GameplayManager.GameplayState.PAUSED, State );
 		Assert.Equal( "PAUSED", Text( "pauseTitle" ) );
@@ -201,7 +201,7 @@ public class GameplayTests : GameTest
 	[Fact]
 	public void TimeRunningOutZoomsOutToTheEndScreenWithMarkedStatsAndItsTwoChoices()
 	{
-		PlayClassicPastCountdown();
+		Play( false );
 		KnifeThatGuy();
 		KnifeThatGuy();
 		Assert.Equal( 225, Manager.baseScore );

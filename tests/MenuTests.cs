@@ -183,11 +183,11 @@ public class MenuTests : GameTest
 		StartPastSplash();
 		Move( "down", 2 );
 		Run( "enter" );
-		Assert.Equal( "QUALANOR_Loading", Application.loadedLevelName );
+		Assert.Equal( "QUALANOR_Loading", LastLevel() );
 		Assert.NotNull( Find( "loadingScreen" ) );
 		Assert.Equal( "QUALANOR_HighScores", GameManager.instance.levelToLoad );
 		Run( "wait 0.03" );
-		Assert.Equal( "QUALANOR_HighScores", Application.loadedLevelName );
+		Assert.Equal( "QUALANOR_HighScores", LastLevel() );
 	}
 
 	[Fact]
@@ -311,7 +311,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void StatsAreFoldedInAtAGamesEndSavedLoadedAtStartAndShownInTheStatsMenu()
 	{
-		PlayClassicPastCountdown();
+		Play( false );
 		Run( "click thatGuySphere", "wait 0.1" );
 		Assert.Equal( 1, QUALANOR_GameplayManager.ThatGuysKnifed );
 		int score = Manager.baseScore;

@@ -11,32 +11,8 @@ using Xunit;
 /// </summary>
 public class ModeTests : GameTest
 {
-	static QUALANOR_GameplayManager Game { get { return QUALANOR_GameplayManager.instance; } }
-	static QUALANOR_ThisGuy Hero { get { return QUALANOR_GameplayManager.ThisGuy; } }
-	static QUALANOR_ThisGuyImposter Challenger { get { return Game.imposter; } }
+	static QUALANOR_ThisGuyImposter Challenger { get { return Manager.imposter; } }
 	static QUALANOR_OtherGuy.GuyType Swarm { get { return QUALANOR_GameplayManager.CurSwarm; } }
-
-	/// <summary>From the main menu's START: the mode menu, one page right for Sharpened, its scene.</summary>
-	void EnterMode( bool sharpened )
-	{
-		Run( "enter", "wait 0.5" );
-		if ( sharpened )
-		{
-			Run( "right", "wait 0.1" );
-		}
-		Run( "enter", "wait 0.03" );
-		Assert.Equal( sharpened ? "QUALANOR_GameplaySuper" : "QUALANOR_Gameplay", Application.loadedLevelName );
-	}
-
-	/// <summary>As a player: past the splash, into the mode, past its countdown.</summary>
-	void Play( bool sharpened )
-	{
-		Start();
-		Run( "wait 1.1", "space" );
-		EnterMode( sharpened );
-		Run( "wait 5.1" );
-		Assert.Equal( QUALANOR_GameplayManager.GameplayState.MAIN, QUALANOR_GameplayManager.GetGameplayState );
-	}
 
 	/// <summary>Picks a control scheme in the options scene and returns to the main menu.</summary>
 	void SaveControls( int scheme )
@@ -44,7 +20,7 @@ public class ModeTests : GameTest
 		Start();
 		Run( "wait 1.1", "space", "up", "wait 0.1", "up", "wait 0.1", "enter", "wait 0.5" );
 		Run( "send optionsMenu ControlsButtonPressed " + scheme, "click creditsButton", "click returnButton", "wait 0.1" );
-		Assert.Equal( "QUALANOR_MainMenu", Application.loadedLevelName );
+		Assert.Equal( "QUALANOR_MainMenu", LastLevel() );
 	}
 
 	static int Count<T>( Func<T, bool> which ) where T : UnityEngine.Object
@@ -61,7 +37,7 @@ public class ModeTests : GameTest
 
 	static void Ahead( Component guy, float distance )
 	{
-		guy.transform.position = Hero.transform.position + Hero.transform.forward * distance;
+		guy.transform.position = ThisGuy.transform.position + ThisGuy.transform.forward * distance;
 	}
 
 	/// <summary>Runs this guy into that guy: a knife, with its points, time and mode rules.</summary>
@@ -77,7 +53,7 @@ public class ModeTests : GameTest
 	/// <summary>The swarm clock runs out with room in the crowd: the next swarm (or its end) comes.</summary>
 	void NextSwarm()
 	{
-		Game.curGuysLimit = Mathf.Max( Game.curGuysLimit, Crowd + Game.mode.swarmThreshold );
+		Manager.curGuysLimit = Mathf.Max( Manager.curGuysLimit, Crowd + Manager.mode.swarmThreshold );
 		QUALANOR_GameplayManager.SwarmTimer = 0.01f;
 		Run( "wait 0.03" );
 	}
@@ -102,7 +78,7 @@ public class ModeTests : GameTest
 	{
 		Play( false );
 		Run( "wait 8" );
-		Game.curGuysLimit = Crowd + 6;
+		Manager.curGuysLimit = Crowd + 6;
 		NextSwarm();
 		Assert.Contains( "SAD swarm started", Output );
 		int sad = Count<QUALANOR_SadGuy>( g => g.Alive );
@@ -119,16 +95,16 @@ public class ModeTests : GameTest
 		Assert.Same( QUALANOR_GameplayManager.ThatGuy.transform, Challenger.Target );
 		Assert.True( Challenger.curTime < Challenger.maxTime );
 
-		int score = Game.baseScore;
-		int limit = Game.curGuysLimit;
+		int score = Manager.baseScore;
+		int limit = Manager.curGuysLimit;
 		Ahead( Challenger, 1.5f );
 		for ( int i = 0; i < 10 && Challenger.Alive; ++i )
 		{
 			Run( "wait 0.03" );
 		}
 		Assert.False( Challenger.Alive );
-		Assert.Equal( score + 1000, Game.baseScore );
-		Assert.Equal( limit + 10, Game.curGuysLimit );
+		Assert.Equal( score + 1000, Manager.baseScore );
+		Assert.Equal( limit + 10, Manager.curGuysLimit );
 		Assert.Equal( 1, Count<QUALANOR_ImposterKnife>( k => true ) );
 	}
 
@@ -136,21 +112,21 @@ public class ModeTests : GameTest
 	public void ASwarmWaitsForRoomInTheCrowdThenItsGuysComeFromTheSwarmPointTowardThisGuy()
 	{
 		Play( false );
-		for ( int i = 0; i < 100 && Crowd < Game.curGuysLimit; ++i )
+		for ( int i = 0; i < 100 && Crowd < Manager.curGuysLimit; ++i )
 		{
 			Run( "wait 0.1" );
 		}
-		Assert.Equal( Game.curGuysLimit, Crowd );
+		Assert.Equal( Manager.curGuysLimit, Crowd );
 		QUALANOR_GameplayManager.SwarmTimer = 0.01f;
 		Run( "wait 1" );
 		Assert.Equal( QUALANOR_OtherGuy.GuyType.OTHER, Swarm );
 		Assert.True( QUALANOR_GameplayManager.SwarmTimer < 0 );
 
 		// Three free places (the threshold): the swarm starts, and fills them with its own kind.
-		Game.curGuysLimit += 3;
+		Manager.curGuysLimit += 3;
 		Run( "wait 0.03" );
 		Assert.Equal( QUALANOR_OtherGuy.GuyType.SAD, Swarm );
-		Vector3 point = Game.swarmPoint.transform.position;
+		Vector3 point = Manager.swarmPoint.transform.position;
 		System.Collections.Generic.List<QUALANOR_SadGuy> seen = new System.Collections.Generic.List<QUALANOR_SadGuy>(
 			(QUALANOR_SadGuy[])UnityEngine.Object.FindObjectsOfType( typeof( QUALANOR_SadGuy ) ) );
 		for ( int frame = 0; frame < 140; ++frame )
@@ -162,14 +138,14 @@ public class ModeTests : GameTest
 				{
 					seen.Add( guy );
 					// Facing where this guy will be when he gets there at his top speed.
-					Vector3 toHero = Hero.transform.position - guy.transform.position;
-					toHero += Hero.rigidbody.velocity * toHero.magnitude / guy.maxSpeed;
+					Vector3 toHero = ThisGuy.transform.position - guy.transform.position;
+					toHero += ThisGuy.rigidbody.velocity * toHero.magnitude / guy.maxSpeed;
 					Assert.InRange( ( guy.transform.position - point ).magnitude, 0, 4.5f );
 					Assert.True( Vector3.Dot( guy.transform.forward, toHero.normalized ) > 0.98f );
 				}
 			}
 		}
-		Assert.Equal( Game.curGuysLimit, Crowd );
+		Assert.Equal( Manager.curGuysLimit, Crowd );
 		Assert.True( Count<QUALANOR_SadGuy>( g => true ) >= 3 );
 	}
 
@@ -180,7 +156,7 @@ public class ModeTests : GameTest
 		BringTheChallenger();
 		float clock = QUALANOR_GameplayManager.SwarmTimer;
 		QUALANOR_OtherGuy thatGuy = QUALANOR_GameplayManager.ThatGuy;
-		int limit = Game.curGuysLimit;
+		int limit = Manager.curGuysLimit;
 		thatGuy.transform.position = Challenger.transform.position + Challenger.transform.forward * 1.5f;
 		Run( "wait 0.2" );
 		Assert.False( thatGuy.Alive );
@@ -191,15 +167,15 @@ public class ModeTests : GameTest
 		Assert.NotSame( thatGuy, QUALANOR_GameplayManager.ThatGuy );
 
 		// The swarm clock waits for the duel; his own clock runs out, and this guy wins.
-		int score = Game.baseScore;
+		int score = Manager.baseScore;
 		Challenger.curTime = 0.1f;
 		Challenger.transform.position = new Vector3( 0, 0, 60 );
 		Run( "wait 0.2" );
 		Assert.Equal( clock, QUALANOR_GameplayManager.SwarmTimer );
 		Assert.False( Challenger.Alive );
 		Assert.Equal( "THIS GUY WINS!", Text( "THIS_GUY_WINS" ) );
-		Assert.Equal( score + 1000, Game.baseScore );
-		Assert.Equal( limit + 10, Game.curGuysLimit );
+		Assert.Equal( score + 1000, Manager.baseScore );
+		Assert.Equal( limit + 10, Manager.curGuysLimit );
 		Run( "wait 3" );
 		Assert.False( Challenger.gameObject.activeSelf );
 		Assert.True( QUALANOR_GameplayManager.SwarmTimer < clock );
@@ -210,11 +186,11 @@ public class ModeTests : GameTest
 	{
 		Play( false );
 		BringTheChallenger();
-		Game.curTime = 0.05f;
+		Manager.curTime = 0.05f;
 		Run( "wait 0.1" );
 		Assert.Equal( QUALANOR_GameplayManager.GameplayState.END_COUNTDOWN, QUALANOR_GameplayManager.GetGameplayState );
 		Assert.Equal( "CHALLENGER WINS!", Text( "CHALLENGER_WINS" ) );
-		Assert.Same( Hero.transform, Challenger.Target );
+		Assert.Same( ThisGuy.transform, Challenger.Target );
 		Run( "wait 3" );
 		Assert.True( Challenger.Alive );
 
@@ -225,7 +201,7 @@ public class ModeTests : GameTest
 		BringTheChallenger();
 		Challenger.curTime = 0.01f;
 		Run( "wait 0.1" );
-		Game.curTime = 0.05f;
+		Manager.curTime = 0.05f;
 		Run( "wait 0.1" );
 		Assert.Equal( QUALANOR_GameplayManager.GameplayState.END_COUNTDOWN, QUALANOR_GameplayManager.GetGameplayState );
 		Assert.Null( Find( "CHALLENGER_WINS" ) );
@@ -237,54 +213,54 @@ public class ModeTests : GameTest
 	public void SharpenedGainsSpeedByThresholdTurnsAsFastAsItRunsAndRaisesTheLimitOnScores()
 	{
 		Play( true );
-		QUALANOR_GameModeSuper mode = (QUALANOR_GameModeSuper)Game.mode;
+		QUALANOR_GameModeSuper mode = (QUALANOR_GameModeSuper)Manager.mode;
 		Assert.Equal( "SHARPENED", mode.modeName );
 		float clock = QUALANOR_GameplayManager.SwarmTimer;
 		KnifeThatGuy();
-		Assert.Equal( 10.85f, Hero.maxSpeed, 3 );
-		Assert.Equal( 120 + 120 * 0.085f, Hero.maxRotation, 2 );
-		Assert.Equal( 120 + 240 * 0.085f, Hero.rotationAccelRate, 2 );
-		Assert.Equal( 10, Game.curGuysLimit );
+		Assert.Equal( 10.85f, ThisGuy.maxSpeed, 3 );
+		Assert.Equal( 120 + 120 * 0.085f, ThisGuy.maxRotation, 2 );
+		Assert.Equal( 120 + 240 * 0.085f, ThisGuy.rotationAccelRate, 2 );
+		Assert.Equal( 10, Manager.curGuysLimit );
 		// A knife outside a swarm brings the next one a second sooner.
 		Assert.Equal( clock - 1 - 0.5f, QUALANOR_GameplayManager.SwarmTimer, 1 );
 
 		// From 15 on, each knife gains 0.6; at 20 he runs and turns at the mode's top.
-		Hero.maxSpeed = 14.5f;
+		ThisGuy.maxSpeed = 14.5f;
 		KnifeThatGuy();
-		Assert.Equal( 15.35f, Hero.maxSpeed, 3 );
-		Assert.Equal( 120 + 120 * 0.535f, Hero.maxRotation, 2 );
+		Assert.Equal( 15.35f, ThisGuy.maxSpeed, 3 );
+		Assert.Equal( 120 + 120 * 0.535f, ThisGuy.maxRotation, 2 );
 		KnifeThatGuy();
-		Assert.Equal( 15.95f, Hero.maxSpeed, 3 );
-		Hero.maxSpeed = 19.9f;
+		Assert.Equal( 15.95f, ThisGuy.maxSpeed, 3 );
+		ThisGuy.maxSpeed = 19.9f;
 		KnifeThatGuy();
-		Assert.Equal( 20, Hero.maxSpeed );
-		Assert.Equal( 240, Hero.maxRotation, 2 );
-		Assert.Equal( 360, Hero.rotationAccelRate, 2 );
+		Assert.Equal( 20, ThisGuy.maxSpeed );
+		Assert.Equal( 240, ThisGuy.maxRotation, 2 );
+		Assert.Equal( 360, ThisGuy.rotationAccelRate, 2 );
 
 		// Past 1000 points, then every 6000: one score past three thresholds raises it thrice.
-		Game.baseScore = 14000;
+		Manager.baseScore = 14000;
 		KnifeThatGuy();
-		Assert.Equal( 16, Game.curGuysLimit );
+		Assert.Equal( 16, Manager.curGuysLimit );
 		KnifeThatGuy();
-		Assert.Equal( 16, Game.curGuysLimit );
-		Game.baseScore = 18990;
+		Assert.Equal( 16, Manager.curGuysLimit );
+		Manager.baseScore = 18990;
 		KnifeThatGuy();
-		Assert.Equal( 18, Game.curGuysLimit );
+		Assert.Equal( 18, Manager.curGuysLimit );
 	}
 
 	[Fact]
 	public void SharpenedSwarmsGoInOrderWithRoomForTheirLengthEndAfterTheirSpawnsAndABossKillLengthensThem()
 	{
 		Play( true );
-		QUALANOR_GameModeSuper mode = (QUALANOR_GameModeSuper)Game.mode;
+		QUALANOR_GameModeSuper mode = (QUALANOR_GameModeSuper)Manager.mode;
 		Run( "wait 6" );
-		int limit = Game.curGuysLimit;
+		int limit = Manager.curGuysLimit;
 		NextSwarm();
 		Assert.Contains( Swarm, mode.normalTypes );
-		Assert.Equal( limit + 10, Game.curGuysLimit );
+		Assert.Equal( limit + 10, Manager.curGuysLimit );
 		NextSwarm();
 		Assert.Equal( QUALANOR_OtherGuy.GuyType.OTHER, Swarm );
-		Assert.Equal( limit, Game.curGuysLimit );
+		Assert.Equal( limit, Manager.curGuysLimit );
 		NextSwarm();
 		Assert.Contains( Swarm, mode.specialTypes );
 
@@ -333,27 +309,22 @@ public class ModeTests : GameTest
 		Assert.Equal( "DRAG TO STEER", Text( "joystickTip" ) );
 		Vector2 stick = ScreenOf( "joystick" );
 		Assert.True( stick.x > 400 && ScreenOf( "bombCount" ).x < 400 );
-		Assert.Equal( Vector3.forward, Hero.transform.forward );
+		Assert.Equal( Vector3.forward, ThisGuy.transform.forward );
 
 		Touch( stick, 40, 0 );
 		Run( "wait 1.2" );
-		Assert.True( Hero.transform.forward.x > 0.95f, "pushed right: " + Hero.transform.forward );
+		Assert.True( ThisGuy.transform.forward.x > 0.95f, "pushed right: " + ThisGuy.transform.forward );
 		Touch( stick, 0, -60 );
 		Assert.Equal( new Vector3( 0, -50, 0 ), Find( "slideObject" ).transform.localPosition );
 		Run( "wait 1.2" );
-		Assert.True( Hero.transform.forward.z < -0.95f, "pulled down: " + Hero.transform.forward );
+		Assert.True( ThisGuy.transform.forward.z < -0.95f, "pulled down: " + ThisGuy.transform.forward );
 		Run( "release joystick", "wait 0.1" );
 		Assert.Equal( Vector3.zero, Find( "slideObject" ).transform.localPosition );
 
 		// The stick's own ring shows the dash cooldown.
-		Tap( Hero.transform.position.x + 6, Hero.transform.position.z );
+		Tap( ThisGuy.transform.position + Vector3.right * 6 );
 		Run( "wait 0.5" );
 		Assert.InRange( Find( "joystickDashFill" ).GetComponent<UIFilledSprite>().fillAmount, 0.2f, 0.3f );
-	}
-
-	void Tap( float x, float z )
-	{
-		Run( string.Format( CultureInfo.InvariantCulture, "tap {0} {1}", x, z ) );
 	}
 
 	[Fact]
@@ -371,23 +342,23 @@ public class ModeTests : GameTest
 
 		Touch( stick, -40, 0 );
 		Run( "wait 1.2" );
-		Assert.True( Hero.transform.forward.x < -0.95f, "pushed left: " + Hero.transform.forward );
+		Assert.True( ThisGuy.transform.forward.x < -0.95f, "pushed left: " + ThisGuy.transform.forward );
 		// Held the way he runs, he runs straight on.
 		Touch( stick, -40, 0 );
-		Vector3 heading = Hero.transform.forward;
+		Vector3 heading = ThisGuy.transform.forward;
 		Run( "wait 0.5" );
-		Assert.Equal( heading.x, Hero.transform.forward.x, 2 );
+		Assert.Equal( heading.x, ThisGuy.transform.forward.x, 2 );
 		Run( "release joystick", "wait 1.1" );
-		heading = Hero.transform.forward;
+		heading = ThisGuy.transform.forward;
 		Run( "wait 0.3" );
-		Assert.Equal( heading.x, Hero.transform.forward.x, 4 );
+		Assert.Equal( heading.x, ThisGuy.transform.forward.x, 4 );
 
 		// In pause the stick takes no touch.
 		Run( "esc" );
 		Touch( stick, 0, 40 );
 		Run( "esc", "wait 0.2" );
 		Assert.Equal( Vector3.zero, Find( "slideObject" ).transform.localPosition );
-		Assert.Equal( heading.x, Hero.transform.forward.x, 4 );
+		Assert.Equal( heading.x, ThisGuy.transform.forward.x, 4 );
 	}
 
 	// ---- Job 23: music ----
@@ -395,20 +366,20 @@ public class ModeTests : GameTest
 	/// <summary>Dashes through that guy where he stands, on a tile of that colour: its power-up.</summary>
 	void DashKillOn( QUALANOR_Floor.FloorColor color )
 	{
-		Vector3 from = Hero.transform.position;
+		Vector3 from = ThisGuy.transform.position;
 		Vector3 way = from.x > 0 ? Vector3.left : Vector3.right;
 		QUALANOR_OtherGuy thatGuy = QUALANOR_GameplayManager.ThatGuy;
 		thatGuy.transform.position = from + way * 6;
 		thatGuy.Tile.SetColor( color );
-		Tap( from.x + way.x * 12, from.z );
+		Tap( from + way * 12 );
 		Assert.False( thatGuy.Alive );
 	}
 
 	static void Volumes( float loop, float rage, float slowmo )
 	{
 		Assert.Equal( loop, GameManager.instance.audio.volume, 2 );
-		Assert.Equal( rage, Game.rageMusic.volume, 2 );
-		Assert.Equal( slowmo, Game.slowmoMusic.volume, 2 );
+		Assert.Equal( rage, Manager.rageMusic.volume, 2 );
+		Assert.Equal( slowmo, Manager.slowmoMusic.volume, 2 );
 	}
 
 	[Fact]
@@ -423,7 +394,7 @@ public class ModeTests : GameTest
 		EnterMode( false );
 		Run( "wait 0.03" );
 		Assert.Equal( "gameplayLoopMusic", music.clip.name );
-		Assert.True( music.isPlaying && Game.rageMusic.isPlaying && Game.slowmoMusic.isPlaying );
+		Assert.True( music.isPlaying && Manager.rageMusic.isPlaying && Manager.slowmoMusic.isPlaying );
 		Run( "wait 2.5" );
 		Volumes( 0.5f, 0, 0 );
 		Run( "wait 2.6" );
@@ -431,7 +402,7 @@ public class ModeTests : GameTest
 
 		DashKillOn( QUALANOR_Floor.FloorColor.RED );
 		Run( "wait 0.35" );
-		Assert.InRange( Game.rageMusic.volume, 0.4f, 0.6f );
+		Assert.InRange( Manager.rageMusic.volume, 0.4f, 0.6f );
 		Assert.InRange( music.volume, 0.4f, 0.6f );
 		Run( "wait 0.5" );
 		Volumes( 0, 1, 0 );
@@ -455,10 +426,10 @@ public class ModeTests : GameTest
 		// A second slowdown only lengthens the first: rage keeps the music, then hands it back.
 		DashKillOn( QUALANOR_Floor.FloorColor.BLUE );
 		Run( "wait 4" );
-		Assert.True( Game.InSlowdown() && !Game.InRage() );
+		Assert.True( Manager.InSlowdown() && !Manager.InRage() );
 		Volumes( 0, 0, 1 );
 		Run( "wait 2.2" );
-		Assert.False( Game.InSlowdown() );
+		Assert.False( Manager.InSlowdown() );
 		Volumes( 1, 0, 0 );
 	}
 
@@ -485,14 +456,14 @@ public class ModeTests : GameTest
 		Assert.Contains( Text( "startupTips0" ), Find( "startupTips0" ).GetComponent<RandomLabel>().randomStrings );
 		Assert.Equal( "SPACE: BOMB", Text( "bombTip" ) );
 		Assert.Null( Find( "pauseButton" ) );
-		Assert.Equal( 42, Hero.GetBillboard.GetComponent<UISprite>().depth );
+		Assert.Equal( 42, ThisGuy.GetBillboard.GetComponent<UISprite>().depth );
 		Assert.Equal( 58, Find( "startingGuys0" ).GetComponentInChildren<UISprite>().depth );
 		Assert.Equal( 26, Find( "startingGuys2" ).GetComponentInChildren<UISprite>().depth );
 		Run( "wait 6" );
-		Assert.Equal( (int)Mathf.Lerp( 74, 10, ( Hero.transform.position.z + 32 ) / 64 ), Hero.GetBillboard.GetComponent<UISprite>().depth );
+		Assert.Equal( (int)Mathf.Lerp( 74, 10, ( ThisGuy.transform.position.z + 32 ) / 64 ), ThisGuy.GetBillboard.GetComponent<UISprite>().depth );
 
 		// A coin dropped beyond the wall falls into the kill zone and is put away.
-		GameObject coin = Factory.Instantiate( Game.coin.GetComponent<Dispenser>().item, new Vector3( 48, 2, 0 ), Quaternion.identity );
+		GameObject coin = Factory.Instantiate( Manager.coin.GetComponent<Dispenser>().item, new Vector3( 48, 2, 0 ), Quaternion.identity );
 		Run( "wait 0.5" );
 		Assert.True( coin.activeSelf );
 		Run( "wait 1.5" );

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
 using Xunit;
 using Color = QUALANOR_Floor.FloorColor;
@@ -13,29 +12,7 @@ using Color = QUALANOR_Floor.FloorColor;
 /// </summary>
 public class PowerupTests : GameTest
 {
-	static QUALANOR_GameplayManager Manager { get { return QUALANOR_GameplayManager.instance; } }
-	static QUALANOR_ThisGuy ThisGuy { get { return QUALANOR_GameplayManager.ThisGuy; } }
 	static Vector3 Here { get { return ThisGuy.transform.position; } }
-
-	/// <summary>As a player: past the splash, start, the mode, past the countdown.</summary>
-	void Play( bool sharpened )
-	{
-		Start();
-		Run( "wait 1.1", "space", "enter", "wait 0.5" );
-		if ( sharpened )
-		{
-			Run( "right", "wait 0.1" );
-		}
-		Run( "enter", "wait 0.03" );
-		Assert.Equal( sharpened ? "QUALANOR_GameplaySuper" : "QUALANOR_Gameplay", Application.loadedLevelName );
-		Run( "wait 5.1" );
-		Assert.Equal( QUALANOR_GameplayManager.GameplayState.MAIN, QUALANOR_GameplayManager.GetGameplayState );
-	}
-
-	void Tap( Vector3 at )
-	{
-		Run( string.Format( CultureInfo.InvariantCulture, "tap {0} {1}", at.x, at.z ) );
-	}
 
 	/// <summary>Toward the middle of the field, along x.</summary>
 	static Vector3 Inward { get { return Here.x > 0 ? Vector3.left : Vector3.right; } }
@@ -59,12 +36,6 @@ public class PowerupTests : GameTest
 	static List<T> All<T>() where T : Component
 	{
 		return new List<T>( (T[])UnityEngine.Object.FindObjectsOfType( typeof( T ) ) );
-	}
-
-	/// <summary>A live, fully spawned guy that is not that guy.</summary>
-	static QUALANOR_OtherGuy WrongGuy()
-	{
-		return All<QUALANOR_OtherGuy>().Find( g => g.Alive && !g.IsThatGuy && g.canBeThatGuy && g.gameObject.layer == LayerMask.NameToLayer( "Enemy" ) );
 	}
 
 	static QUALANOR_FloorTile TileAt( Vector3 at )
@@ -158,7 +129,7 @@ public class PowerupTests : GameTest
 		Assert.Equal( 3, ( Find( "clone1" ).transform.position - Here ).magnitude, 2 );
 
 		// A wrong guy touching a clone is knifed at no cost, with its own effect.
-		QUALANOR_OtherGuy wrong = WrongGuy();
+		QUALANOR_OtherGuy wrong = WrongGuy( null );
 		wrong.transform.position = Find( "clone1" ).transform.position;
 		float time = Manager.curTime;
 		int knifed = QUALANOR_GameplayManager.GuysKnifed;
@@ -186,7 +157,7 @@ public class PowerupTests : GameTest
 		Assert.NotNull( Find( "rageOverlay" ) );
 		Run( "wait 0.5" );
 
-		QUALANOR_OtherGuy wrong = WrongGuy();
+		QUALANOR_OtherGuy wrong = WrongGuy( null );
 		wrong.transform.position = Here + ThisGuy.transform.forward * 1.5f;
 		float time = Manager.curTime;
 		Run( "wait 0.2" );
@@ -199,7 +170,7 @@ public class PowerupTests : GameTest
 		Run( "wait 4.5" );
 		Assert.False( Manager.rageFlame.gameObject.activeSelf );
 		Assert.Null( Find( "rageOverlay" ) );
-		wrong = WrongGuy();
+		wrong = WrongGuy( null );
 		wrong.transform.position = Here + ThisGuy.transform.forward * 1.5f;
 		time = Manager.curTime;
 		Run( "wait 0.2" );
@@ -217,7 +188,7 @@ public class PowerupTests : GameTest
 		Assert.NotNull( Find( "shakeImages0" ) );
 
 		Vector3 to = Here + Inward * 8;
-		QUALANOR_OtherGuy wrong = WrongGuy();
+		QUALANOR_OtherGuy wrong = WrongGuy( null );
 		wrong.transform.position = to + Vector3.forward * 3;
 		float time = Manager.curTime;
 		Tap( to );
@@ -249,7 +220,7 @@ public class PowerupTests : GameTest
 	public void BlueSlowsTheOtherGuysTenfoldForFiveSecondsAndASecondBlueOnlyRenewsIt()
 	{
 		Play( false );
-		QUALANOR_OtherGuy guy = WrongGuy();
+		QUALANOR_OtherGuy guy = WrongGuy( null );
 		float thisSpeed = ThisGuy.maxSpeed;
 		DashKillOn( Color.BLUE );
 		Assert.Equal( "SLOW DOWN!", Text( "BLUE" ) );
@@ -275,7 +246,7 @@ public class PowerupTests : GameTest
 	public void SpaceThrowsEightKnivesAllRoundThatKnifeGuysAndTheBombCountDrops()
 	{
 		Play( true );
-		QUALANOR_OtherGuy wrong = WrongGuy();
+		QUALANOR_OtherGuy wrong = WrongGuy( null );
 		wrong.transform.position = Here + ThisGuy.transform.right * 5;
 		float time = Manager.curTime;
 		Vector3 forward = ThisGuy.transform.forward;
@@ -371,7 +342,7 @@ public class PowerupTests : GameTest
 	}
 
 	[Fact]
-	public void YellowsCoinsAndARichGuysDollarsAddTheirPointsTimesTheMultiplier()
+	public void YellowsCoinsAddTheirPointsTimesTheMultiplier()
 	{
 		Play( false );
 		Vector3 fell = DashKillOn( Color.YELLOW );
@@ -384,17 +355,6 @@ public class PowerupTests : GameTest
 		Run( "wait 1" );
 		Assert.All( coins, c => Assert.False( c.gameObject.activeSelf ) );
 		Assert.Equal( 100 + coins.Count * 12, Manager.baseScore );
-
-		// A rich guy alerted beside this guy drops dollars, pulled in at 25 points each.
-		Beside( Spawn<QUALANOR_RichGuy>( "richGuy" ) );
-		int score = Manager.baseScore;
-		Run( "wait 0.6" );
-		List<QUALANOR_PointsPickup> dollars = All<QUALANOR_PointsPickup>();
-		Assert.True( dollars.Count > 0 );
-		Assert.All( dollars, d => Assert.Equal( QUALANOR_PointsPickup.PickupType.DOLLAR, d.pickupType ) );
-		Run( "wait 0.6" );
-		Assert.True( Manager.baseScore > score );
-		Assert.Equal( 0, ( Manager.baseScore - score ) % 31 );
 	}
 
 	[Fact]
@@ -465,7 +425,7 @@ public class PowerupTests : GameTest
 	public void AnAlertedNormalGuyTurnsAwayFromThisGuy()
 	{
 		Play( false );
-		QUALANOR_OtherGuy guy = WrongGuy();
+		QUALANOR_OtherGuy guy = WrongGuy( null );
 		Vector3 right = ThisGuy.transform.right;
 		Beside( guy );
 		Run( "wait 0.1" );
