@@ -80,7 +80,7 @@ namespace UnityEngine
 		public float length { get { return m_Length; } }
 	}
 
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public enum AudioRolloffMode { }
 
 	public static class AudioListener
 	{
@@ -108,7 +108,6 @@ namespace UnityEngine
 
 		/// <summary>A one-shot leaves no state behind: there is no sound output.</summary>
 		public void PlayOneShot( AudioClip oneShot ) { }
-		public void PlayOneShot( AudioClip oneShot, float volumeScale ) { }
 
 		/// <summary>A temporary object plays the clip and is destroyed after its length.</summary>
 		public static void PlayClipAtPoint( AudioClip oneShot, Vector3 position )

@@ -241,7 +241,6 @@ namespace UnityEngine
 
 		public Bounds( Vector3 center, Vector3 size ) { this.center = center; extents = size * 0.5f; }
 
-		public Vector3 size { get { return extents * 2; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 
@@ -310,12 +309,10 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rng = new System.Random( 1 );
-		static int currentSeed = 1;
 
 		public static int seed
 		{
-			get { return currentSeed; }
-			set { currentSeed = value; rng = new System.Random( value ); }
+			set { rng = new System.Random( value ); }
 		}
 
 		/// <summary>The maximum is excluded; an empty range gives min.</summary>

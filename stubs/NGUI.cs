@@ -31,7 +31,7 @@ public class UISprite : UIWidget
 /// <summary>A sprite drawn only in part: fillAmount (0..1) along fillDirection.</summary>
 public class UIFilledSprite : UISprite
 {
-	public enum FillDirection { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+	public enum FillDirection { Horizontal, Radial180, Radial360 }
 
 	public FillDirection fillDirection = FillDirection.Radial360;
 
@@ -103,7 +103,6 @@ public class UIInput : MonoBehaviour
 
 	public bool selected
 	{
-		get { return mSelected; }
 		set
 		{
 			if ( value && !mSelected )

@@ -288,16 +288,11 @@ namespace UnityEngine
 		public Collider collider { get { return m_GameObject.collider; } }
 		public Camera camera { get { return m_GameObject.camera; } }
 
-		public Component GetComponent( Type type ) { return m_GameObject.GetComponent( type ); }
 		public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }
-		public T[] GetComponents<T>() where T : Component { return m_GameObject.GetComponents<T>(); }
 		public Component GetComponentInChildren( Type type ) { return m_GameObject.GetComponentInChildren( type ); }
 		public T GetComponentInChildren<T>() where T : Component { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return m_GameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>( bool includeInactive ) where T : Component { return m_GameObject.GetComponentsInChildren<T>( includeInactive ); }
-
-		public void SendMessage( string methodName ) { m_GameObject.SendMessage( methodName ); }
-		public void SendMessage( string methodName, object value ) { m_GameObject.SendMessage( methodName, value ); }
 
 		internal Component CloneInto( GameObject owner )
 		{
