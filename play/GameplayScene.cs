@@ -442,6 +442,7 @@ public static partial class Scenes
 		ui.scoreObject.AddComponent<TweenScaleTo>();
 		ui.scoreLabels = new UILabel[] { Label( "scoreLabels0", ui.scoreObject, "0" ) };
 		ui.multiObject = Obj( "multiObject", top, new Vector3( 300, 0, 0 ) );
+		ui.multiObject.AddComponent<TweenScaleTo>();
 		ui.multiLabels = new UILabel[] { Label( "multiLabels0", ui.multiObject, "1" ) };
 
 		ui.timeBarObject = Obj( "timeBarObject", top, new Vector3( -100, -30, 0 ) );

@@ -120,9 +120,13 @@ public class AudioUtility : MonoBehaviour
 			return;
 		}
 	
-		// Both fades run together over the same time, and the new source starts from silence.
+		// Both fades run together over the same time, and the new source starts from silence. With
+		// no current source yet there is nothing to fade out.
 		FadeIn( newMusic, time );
-		FadeOut( curMusicSource, time );
+		if ( curMusicSource != null )
+		{
+			FadeOut( curMusicSource, time );
+		}
 		
 		// Recorded so the next switch fades this source out.
 		curMusicSource = newMusic;

@@ -28,19 +28,20 @@ public class FlockManager : MonoBehaviour {
 		// average forward directions of all units for overall direction of focus
 		Vector3 avgPos = new Vector3(0,0,0);
 		Vector3 avgFor = new Vector3(0,0,0);
-		// Only active objects add to the sums.
+		// Only active objects add to the sums and the count.
+		int active = 0;
 		for(int i = 0; i < objectList.Count; ++i)
 		{
 			if(objectList[i].activeSelf)
 			{
 				avgPos += objectList[i].transform.position;
 				avgFor += objectList[i].transform.forward;
+				active++;
 			}
 		}
-		// Divides by every listed object, active or not.
-		avgPos.x /= objectList.Count;
-		avgPos.y /= objectList.Count;
-		avgPos.z /= objectList.Count;
+		avgPos.x /= active;
+		avgPos.y /= active;
+		avgPos.z /= active;
 		avgFor.Normalize();
 		
 		focusPoint = avgPos;

@@ -48,7 +48,7 @@ public class Flocking : MonoBehaviour {
 	}
 
 	// Use this for initialization
-	void Start () {
+	void Awake () {
 		flock = new List<GameObject>();
 	}
 
@@ -64,18 +64,20 @@ public class Flocking : MonoBehaviour {
 			// average forward directions of all units for overall direction of focus
 			Vector3 avgPos = new Vector3(0,0,0);
 			Vector3 avgFor = new Vector3(0,0,0);
+			int active = 0;
 			for(int i = 0; i < flock.Count; ++i)
 			{
 				if(flock[i].activeSelf)
 				{
 					avgPos += flock[i].transform.position;
 					avgFor += flock[i].transform.forward;
+					active++;
 				}
 			}
-			// Divides by every entry, inactive ones included.
-			avgPos.x /= flock.Count;
-			avgPos.y /= flock.Count;
-			avgPos.z /= flock.Count;
+			// Divides by the active entries only.
+			avgPos.x /= active;
+			avgPos.y /= active;
+			avgPos.z /= active;
 			avgFor.Normalize();
 			
 			focusPoint = avgPos;
@@ -128,9 +130,9 @@ public class Flocking : MonoBehaviour {
 	void Update () {
 		if(flock.Count > 0)
 		{
-			// Focus is computed here only when unmanaged with a manager set. Otherwise it comes
-			// from the FocusPoint and FocusForward setters.
-			if(!managed && flockManager != null)
+			// Focus is computed here unless managed by a manager. Otherwise it comes from the
+			// FocusPoint and FocusForward setters.
+			if(!managed || flockManager == null)
 			{
 				CalculateFocus();
 			}
@@ -151,8 +153,8 @@ public class Flocking : MonoBehaviour {
 	
 	bool PredictCollision(GameObject obj, out int otherIndex)
 	{
-		// Fewer than two entries leaves nothing to separate from.
-		if(flock.Count < 2)
+		// An empty list, or one holding only obj, leaves nothing to separate from.
+		if(flock.Count == 0 || (flock.Count == 1 && flock[0] == obj))
 		{
 			otherIndex = 0;
 			return false;
@@ -168,7 +170,7 @@ public class Flocking : MonoBehaviour {
 	
 	float GetNearestTaskForceShipDistance(GameObject fromThisObject, out int closestIndex)
 	{
-		if(flock.Count < 2)
+		if(flock.Count == 0 || (flock.Count == 1 && flock[0] == fromThisObject))
 		{
 			closestIndex = 0;
 			return 0;

@@ -168,7 +168,7 @@ public class GameManager : Manager
 	
 	public static void SaveSettings()
 	{
-		Stream fileStream = new FileStream( Application.persistentDataPath + "/" + instance.settingsFile, FileMode.OpenOrCreate );
+		Stream fileStream = new FileStream( Application.persistentDataPath + "/" + instance.settingsFile, FileMode.Create );
 		BinaryWriter fileOut = new BinaryWriter( fileStream );
 		
 		// The header must equal settingsPrefix for LoadSettings to accept the file. float, int and

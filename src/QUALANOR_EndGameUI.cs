@@ -120,7 +120,8 @@ public class QUALANOR_EndGameUI : MenuBase
 		// Remembers the last checkKeys index used so the fill loop never repeats a stat.
 		int prevCount = -1;
 		
-		// If no unused key is left, prevCount stays as it was and that stat is shown again.
+		// If no unused key is left, prevCount stays as it was and that stat is shown again; with
+		// none at all the remaining slots are left as they are.
 		for(int k = usedCount; k < generalStatObjects.Length; k++)
 		{
 			for(int j = prevCount + 1; j < checkKeys.Length; j++)
@@ -131,6 +132,8 @@ public class QUALANOR_EndGameUI : MenuBase
 					break;
 				}
 			}
+			if(prevCount < 0)
+				break;
 			generalStatObjects[k].GetComponent<NameValuePair>().SetNameValue(QUALANOR_Stats.GetDisplayName(checkKeys[prevCount]) + ":", QUALANOR_Stats.TempTable[checkKeys[prevCount]].ToString());
 			generalStatObjects[k].GetComponentInChildren<ToggleLabel>().SetLabel(2);
 		}

@@ -9,8 +9,8 @@ public class QUALANOR_Floor : MonoBehaviour {
     public GridInstantiater grid;
     
     /// <summary>
-    /// Lays out a checkerboard. The flag flips once more per column so neighbouring columns start
-    /// on opposite colours.
+    /// Lays out a checkerboard. With an even row count the flag flips once more per column so
+    /// neighbouring columns start on opposite colours; an odd count already leaves it flipped.
     /// </summary>
     public void Setup (int rows) { 
         grid.InstantiateElements(rows * grid.tableWidth);
@@ -30,7 +30,8 @@ public class QUALANOR_Floor : MonoBehaviour {
                 flip = !flip;
 
             }
-            flip = !flip;
+            if (rows % 2 == 0)
+                flip = !flip;
         }
     }
 

@@ -54,9 +54,8 @@ public class QUALANOR_FloorTile : MonoBehaviour {
 				iTween.Stop(gameObject);
 				transform.localScale = Vector3.one;
 			}
-			// The fade takes the raw remaining seconds as its weight, so it only spans the whole
-			// fade when lerpTime is 1.
-			mainSprite.color = Color.Lerp(lerpColor, currentColor, timer);
+			// The fade's weight is the remaining fraction of lerpTime.
+			mainSprite.color = Color.Lerp(lerpColor, currentColor, timer / lerpTime);
         }
     }
 

@@ -69,8 +69,8 @@ public class QUALANOR_Guy : MonoBehaviour
 
 	public virtual void Pause(bool pause)
 	{
-		// Pausing enables the component; subclasses override with the inverse.
-		enabled = pause;
+		// Pausing disables the component and resuming enables it.
+		enabled = !pause;
 	}
 
 	protected void FixedUpdate()

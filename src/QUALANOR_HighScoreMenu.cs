@@ -194,7 +194,7 @@ public class QUALANOR_HighScoreMenu : MenuBase
 	}
 
     /// <summary>
-    /// Writes the prefix-free records, keeping the loaded ones and giving the rest default scores
+    /// Writes the prefix and the records, keeping the loaded ones and giving the rest default scores
     /// and the current label text as names.
     /// </summary>
     void WriteNewHighScores(int startIndex)
@@ -204,6 +204,7 @@ public class QUALANOR_HighScoreMenu : MenuBase
 
         int val = 1;
 
+        w.Write(highScorePrefix);
         for (int i = 0; i < scoresDisplayed; i++)
         {
             if (i < startIndex)
@@ -223,8 +224,6 @@ public class QUALANOR_HighScoreMenu : MenuBase
 
                 val++;
 
-                // Without the prefix int, LoadHighScores reads this file as stale next time and
-                // builds it again.
                 if (val > 10)
                     val = 1;
             }

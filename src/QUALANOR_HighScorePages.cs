@@ -23,9 +23,8 @@ public class QUALANOR_HighScorePages : PageMenu
         if (highScorePage >= numPages)
             highScorePage = 0;
 
-        // Classic is forced whatever the page index is, so this call sets highScorePage back to 1
-        // every time.
-        highScoreMenu.SetGame(QUALANOR_GameMode.GameType.CLASSIC);
+        // Page 0 is the sharpened table and page 1 the classic one; the stats page sets no game.
+        highScoreMenu.SetGame(highScorePage == 0 ? QUALANOR_GameMode.GameType.SUPER : highScorePage == 1 ? QUALANOR_GameMode.GameType.CLASSIC : QUALANOR_GameMode.GameType.OTHER);
         
 		audio.clip = QUALANOR_SoundBank.instance.changeSelect;
         audio.Play();
@@ -53,7 +52,7 @@ public class QUALANOR_HighScorePages : PageMenu
             selector.ShiftSelection(-1);
         }
 
-        highScoreMenu.SetGame(QUALANOR_GameMode.GameType.CLASSIC);
+        highScoreMenu.SetGame(highScorePage == 0 ? QUALANOR_GameMode.GameType.SUPER : highScorePage == 1 ? QUALANOR_GameMode.GameType.CLASSIC : QUALANOR_GameMode.GameType.OTHER);
         
 		audio.clip = QUALANOR_SoundBank.instance.changeSelect;
 		audio.Play();

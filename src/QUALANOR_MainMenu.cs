@@ -50,6 +50,8 @@ public class QUALANOR_MainMenu : MenuBase
         // make the music start    
         if (GameManager.instance && GameManager.instance.gameObject.activeSelf)
         {
+            // Full volume, unless the title music starts here at half.
+            GameManager.instance.audio.volume = 1.0f;
             if (GameManager.instance.audio.clip != QUALANOR_SoundBank.instance.titleMusic)
             {
                 GameManager.instance.audio.volume = 0.5f;
@@ -61,9 +63,6 @@ public class QUALANOR_MainMenu : MenuBase
                 GameManager.instance.audio.Play();
             }
         }
-
-        // Any volume set inside the block above ends up back at full here.
-        GameManager.instance.audio.volume = 1.0f;        
 
         titleEffect.SetActive(false);
 

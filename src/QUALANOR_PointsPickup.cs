@@ -51,7 +51,7 @@ public class QUALANOR_PointsPickup : Pickup
 	{
 		if(rigidbody.isKinematic)
 			return;
-		if(Vector3.Dot(rigidbody.velocity, Vector3.down) > 0.0f)
+		if(attractor != null && Vector3.Dot(rigidbody.velocity, Vector3.down) > 0.0f)
 		{
 			attractor.enabled = true;
 		}

@@ -699,7 +699,7 @@ public class QUALANOR_Stats : MonoBehaviour
 	public static void SaveStats(){
 		StatValueToHash ();
 
-		Stream stream = new FileStream (Application.persistentDataPath + "/" + instance.statsFile, FileMode.OpenOrCreate);
+		Stream stream = new FileStream (Application.persistentDataPath + "/" + instance.statsFile, FileMode.Create);
 		BinaryWriter writer = new BinaryWriter (stream);
 		
 		writer.Write(instance.statsPrefix);

@@ -177,16 +177,14 @@ public class QUALANOR_ThisGuy : QUALANOR_Guy {
 	}
 
 	/// <summary>
-	/// Physics movement stops at zero time scale; turning is held back while the release timer is
-	/// running.
+	/// Physics movement stops at zero time scale; a released turn keeps going while the release
+	/// timer is running.
 	/// </summary>
 	void FixedUpdate () {
 		if (!alive) return;
 		if (Time.timeScale == 0) return;
 
-		if (turningTimer <= 0) {
-			transform.Rotate(Vector3.up, curRotationRate * Time.deltaTime);
-		}
+		transform.Rotate(Vector3.up, curRotationRate * Time.deltaTime);
 		// Speed grows by accelerationRate each step along the current facing, then is clamped
 		// between startingSpeed and maxSpeed.
 		rigidbody.velocity = transform.forward*(rigidbody.velocity.magnitude + accelerationRate * Time.deltaTime);
@@ -232,8 +230,7 @@ public class QUALANOR_ThisGuy : QUALANOR_Guy {
 	}
 	
 	/// <summary>
-	/// Pausing keeps the velocity in backupVelocity and resuming restores it. The pause flag is
-	/// taken inverted, so callers must pass the value this branch expects.
+	/// Pausing keeps the velocity in backupVelocity and resuming restores it.
 	/// </summary>
 	public override void Pause (bool pause) {
 		// This guy's dashing functionality
@@ -241,7 +238,7 @@ public class QUALANOR_ThisGuy : QUALANOR_Guy {
 			dashCD.enabled = !pause;
 			enabled = !pause;
 
-			if (!pause) {
+			if (pause) {
 				backupVelocity = rigidbody.velocity;
 				rigidbody.velocity = Vector3.zero;
 				rigidbody.Sleep();

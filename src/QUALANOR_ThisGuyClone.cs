@@ -44,7 +44,7 @@ public class QUALANOR_ThisGuyClone : QUALANOR_Guy {
 		if (alive) {
 			enabled = !pause;
 	
-			if (!pause) {
+			if (pause) {
 				backupVelocity = rigidbody.velocity;
 				rigidbody.velocity = Vector3.zero;
 				rigidbody.Sleep();

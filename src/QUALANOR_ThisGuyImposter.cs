@@ -38,7 +38,7 @@ public class QUALANOR_ThisGuyImposter : QUALANOR_OtherGuy {
 	
 	public override void StartSpawn () {
 		base.StartSpawn();
-		curTime = maxTime;
+		curTime = startingTime;
 
 		UISprite sprite = GetComponentInChildren<UISprite>();
 		Color temp = sprite.color;

@@ -315,7 +315,7 @@ public class QUALANOR_UI : MonoBehaviour
 			label.text = multi.ToString();
 		}
 		if(change > 0)
-			scoreObject.GetComponent<TweenScaleTo>().Activate();
+			multiObject.GetComponent<TweenScaleTo>().Activate();
 	}
 	
 	public void DashShake(bool shake)

@@ -48,6 +48,17 @@ public class RandomObject : MonoBehaviour
 	
 		int curWeight = Random.Range( 0, weights.Length );
 		
+		// With every weight at zero no walk can end, so the random start is taken.
+		float total = 0;
+		for ( int i = 0; i < weights.Length; ++i )
+		{
+			total += weights[i] * weightMods[i];
+		}
+		if ( total == 0 )
+		{
+			return objectSet[curWeight];
+		}
+		
 		// The walk starts at a random index and wraps, subtracting weight times mod until the
 		// remainder reaches zero on a nonzero weight. Zero weights are skipped. With weights 2,3,
 		// result 4 and start 0: 4, then 2, then -1 at index 1.

@@ -107,13 +107,17 @@ public class GameplayTests : GameTest
 		Run( "press rightButton", "wait 0.5" );
 		float x = ThisGuy.transform.forward.x;
 		Assert.True( x < -0.3f, "heading -z, a right turn heads to -x: " + x );
-		Run( "release rightButton", "wait 1.2" );
-		x = ThisGuy.transform.forward.x;
+		// A released turn keeps going for the turning decay, then holds.
+		Vector3 heading = ThisGuy.transform.forward;
+		Run( "release rightButton", "wait 0.5" );
+		Assert.True( Vector3.Cross( heading, ThisGuy.transform.forward ).y > 0.3f );
+		Run( "wait 0.7" );
+		heading = ThisGuy.transform.forward;
 		Run( "wait 0.5" );
-		Assert.Equal( x, ThisGuy.transform.forward.x, 3 );
+		Assert.Equal( heading.x, ThisGuy.transform.forward.x, 3 );
 
 		Run( "press leftButton", "wait 0.5" );
-		Assert.True( ThisGuy.transform.forward.x > x + 0.3f );
+		Assert.True( Vector3.Cross( heading, ThisGuy.transform.forward ).y < -0.3f );
 		Run( "release leftButton" );
 	}
 

@@ -334,8 +334,15 @@ public class MenuTests : GameTest
 		Assert.Equal( "1", Text( "totalThatGuysKnifed" ) );
 		Assert.Equal( "1", Text( "dashKill" ) );
 		Assert.Equal( "0", Text( "coins" ) );
+		// Past the stats page the sharpened table comes, and back goes the other way.
 		Run( "click nextButton", "wait 0.1" );
 		Assert.Null( Find( "gamesPlayed" ) );
+		Assert.Equal( "SHARPENED", Text( "titleLabel" ) );
+		Assert.Equal( "10000", Text( "scoreLabels10" ) );
+		Assert.Null( Find( "scoreLabels0" ) );
+		Run( "click backButton", "wait 0.1" );
+		Assert.Equal( "1", Text( "gamesPlayed" ) );
+		Run( "click backButton", "wait 0.1" );
 		Assert.Equal( "CLASSIC", Text( "titleLabel" ) );
 	}
 

@@ -390,6 +390,7 @@ public class ModeTests : GameTest
 		AudioSource music = GameManager.instance.audio;
 		Assert.Equal( "titleMusic", music.clip.name );
 		Assert.True( music.isPlaying );
+		Assert.Equal( 0.5f, music.volume );
 
 		EnterMode( false );
 		Run( "wait 0.03" );
