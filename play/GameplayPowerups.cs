@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The gameplay scenes' power-up parts (jobs 14 to 17 of shared/JOBS.md): the yellow tile's coin
+/// The gameplay scenes' power-up parts: the yellow tile's coin
 /// burst, the green tile's clock, the points popup and the kill effects of the yin-yang clones,
 /// the shockwave and the bomb knives, the falling pickups that coins, dollars and clocks are, the
 /// unlimited dash's sound, and the angry guy's drink and charge.

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The small helper components, where the game's scenes use them (job 24 of shared/JOBS.md). The
+/// The small helper components, where the game's scenes use them. The
 /// game was made for touch screens: on the desktop platforms the bomb tip names the key instead,
 /// and the pause button gives way to esc and p. Guys are drawn nearer the camera the lower their
 /// z, a kill zone under the floor puts away what falls off it, and on the title the main camera

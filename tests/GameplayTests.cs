@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 10 to 13, 20 and 21 of shared/JOBS.md: a classic game as play/ builds it, started from the
+/// A classic game as play/ builds it, started from the
 /// main menu and driven through the start's loop with typed commands. The engine's reset seeds
 /// Random, so each run of a test sees the same game. Guys are placed by their transforms where a
 /// test needs one at a known point; the knifing itself goes through the game's triggers and dashes.

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 9 of shared/JOBS.md: the menu scenes as play/ builds them, driven through the start's
+/// The menu scenes as play/ builds them, driven through the start's
 /// loop with typed commands.
 /// </summary>
 public class MenuTests : GameTest

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 18, 19, 22, 23 and 24 of shared/JOBS.md: swarms and the challenger, Sharpened mode, the
+/// Swarms and the challenger, Sharpened mode, the
 /// joystick, music and the scene helpers, on the scenes play/ builds, reached from the main menu
 /// and driven through the start's loop. Timers and fields are set only to reach a case sooner
 /// (a swarm's clock, the score before a kill); what follows runs through the game's own frames.
@@ -71,7 +71,7 @@ public class ModeTests : GameTest
 		Assert.Equal( LayerMask.NameToLayer( "Enemy" ), Challenger.gameObject.layer );
 	}
 
-	// ---- Job 18: swarms and the challenger ----
+	// ---- Swarms and the challenger ----
 
 	[Fact]
 	public void SwarmsOfOneKindComeAndGoThenTheChallengerHuntsThatGuyAndThisGuyKnifesHim()
@@ -207,7 +207,7 @@ public class ModeTests : GameTest
 		Assert.Null( Find( "CHALLENGER_WINS" ) );
 	}
 
-	// ---- Job 19: Sharpened ----
+	// ---- Sharpened ----
 
 	[Fact]
 	public void SharpenedGainsSpeedByThresholdTurnsAsFastAsItRunsAndRaisesTheLimitOnScores()
@@ -287,7 +287,7 @@ public class ModeTests : GameTest
 		Assert.Equal( 1, mode.CurLevel );
 	}
 
-	// ---- Job 22: joystick ----
+	// ---- Joystick ----
 
 	static Vector2 ScreenOf( string name )
 	{
@@ -361,7 +361,7 @@ public class ModeTests : GameTest
 		Assert.Equal( heading.x, ThisGuy.transform.forward.x, 4 );
 	}
 
-	// ---- Job 23: music ----
+	// ---- Music ----
 
 	/// <summary>Dashes through that guy where he stands, on a tile of that colour: its power-up.</summary>
 	void DashKillOn( QUALANOR_Floor.FloorColor color )
@@ -434,7 +434,7 @@ public class ModeTests : GameTest
 		Volumes( 1, 0, 0 );
 	}
 
-	// ---- Job 24: scene helpers ----
+	// ---- Scene helpers ----
 
 	[Fact]
 	public void SceneHelpersFrameTheTitleFollowItsGuyAndInAGameTellTipsDepthsAndFalls()

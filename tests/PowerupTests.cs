@@ -5,7 +5,7 @@ using Xunit;
 using Color = QUALANOR_Floor.FloorColor;
 
 /// <summary>
-/// Jobs 14 to 17 of shared/JOBS.md: floor tiles and power-ups, bombs, pickups and the guy kinds,
+/// Floor tiles and power-ups, bombs, pickups and the guy kinds,
 /// on the gameplay scenes play/ builds (classic and Sharpened), reached from the main menu and
 /// driven through the start's loop. The engine's reset seeds Random. Tests place guys and set a
 /// tile's colour or a field to set up a case; what follows runs through the game's own frames.
@@ -89,7 +89,7 @@ public class PowerupTests : GameTest
 		return guy;
 	}
 
-	// ---- Job 14: floor tiles and power-ups ----
+	// ---- Floor tiles and power-ups ----
 
 	[Fact]
 	public void CrossingATileStepsItsColourAndADashKillOnAPurpleTileGivesABomb()
@@ -240,7 +240,7 @@ public class PowerupTests : GameTest
 		Assert.Null( Find( "slowdownOverlay" ) );
 	}
 
-	// ---- Job 15: bombs ----
+	// ---- Bombs ----
 
 	[Fact]
 	public void SpaceThrowsEightKnivesAllRoundThatKnifeGuysAndTheBombCountDrops()
@@ -316,7 +316,7 @@ public class PowerupTests : GameTest
 		Assert.NotNull( Find( "knifeBounceEffect(Clone)" ) );
 	}
 
-	// ---- Job 16: pickups ----
+	// ---- Pickups ----
 
 	[Fact]
 	public void AClockFallsToTheFloorThenIsPulledToThisGuyWithinReachAndAddsItsTime()
@@ -413,7 +413,7 @@ public class PowerupTests : GameTest
 		Assert.NotNull( Find( "knifePickupEffect(Clone)" ) );
 	}
 
-	// ---- Job 17: guy kinds ----
+	// ---- Guy kinds ----
 
 	/// <summary>How far the guy's heading has swung toward this guy's right, where the guy stands.</summary>
 	static float Swing( QUALANOR_OtherGuy guy, Vector3 right )
