@@ -31,10 +31,10 @@ public class Attractor : MonoBehaviour {
 
 	void FixedUpdate () {
 		if(attractedTo != null) {
-			Vector3 dir = (attractedTo.transform.position - attractorParent.transform.position).normalized * curSpeed;
+			Vector3 velocity = (attractedTo.transform.position - attractorParent.transform.position).normalized * curSpeed;
 			
 			// Overwrites the velocity every physics step, replacing other motion while attracted.
-			attractorParent.rigidbody.velocity = dir;
+			attractorParent.rigidbody.velocity = velocity;
 			
 			curSpeed += acceleration*Time.deltaTime;
 			if(curSpeed > maxSpeed)

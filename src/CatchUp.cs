@@ -8,7 +8,7 @@ public class CatchUp : MonoBehaviour {
 	public bool linear = false;
 	public bool deactivateOnCaughtUp;
 	
-	float tempSpeed;
+	float curSpeed;
 
 	// Use this for initialization
 	void Start () {
@@ -18,19 +18,19 @@ public class CatchUp : MonoBehaviour {
 		Vector3 dir = target.position - transform.position;
 		// Speed keeps growing from the value set in StartCatchUp: speed 1 with catchUpAccel 10
 		// reaches 6 after 0.5 s.
-		tempSpeed += catchUpAccel * Time.deltaTime;
+		curSpeed += catchUpAccel * Time.deltaTime;
 
 		if(linear)
 		{
 			// Snaps instead of stepping past the target. A negative speed always snaps.
-			if(dir.magnitude < tempSpeed * Time.deltaTime || speed < 0f){
+			if(dir.magnitude < curSpeed * Time.deltaTime || speed < 0f){
 				transform.position = target.position;
 			} else  {
-				transform.position += dir.normalized * tempSpeed * Time.deltaTime;
+				transform.position += dir.normalized * curSpeed * Time.deltaTime;
 			}
 		}
 		else 
-			transform.position = Vector3.Lerp(transform.position, target.position, tempSpeed*Time.deltaTime);
+			transform.position = Vector3.Lerp(transform.position, target.position, curSpeed*Time.deltaTime);
 	
 		// Check if we've caught up and deactivate if so
 		dir = target.position - transform.position;
@@ -44,7 +44,7 @@ public class CatchUp : MonoBehaviour {
 	}
 
 	public void StartCatchUp(Vector3 position) {
-		tempSpeed = speed;
+		curSpeed = speed;
 		transform.position = position;
 	}
 }

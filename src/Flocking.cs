@@ -161,14 +161,14 @@ public class Flocking : MonoBehaviour {
 		}
 		
 		// The value is a plain distance, not squared, so separationDistance is in world units.
-		float sqDist = GetNearestTaskForceShipDistance(obj, out otherIndex);
-		if(sqDist <= separationDistance)
+		float nearestDist = GetNearestMemberDistance(obj, out otherIndex);
+		if(nearestDist <= separationDistance)
 			return true;
 		else
 			return false;
 	}
 	
-	float GetNearestTaskForceShipDistance(GameObject fromThisObject, out int closestIndex)
+	float GetNearestMemberDistance(GameObject fromThisObject, out int closestIndex)
 	{
 		if(flock.Count == 0 || (flock.Count == 1 && flock[0] == fromThisObject))
 		{
@@ -193,17 +193,17 @@ public class Flocking : MonoBehaviour {
 			closestIndex = 0;
 		}
 		
-		float dist;
+		float sqDist;
 		for(int i = 0; i < flock.Count; ++i)
 		{
 			if(flock[i] == fromThisObject || !flock[i].activeSelf)
 				continue;
 			
 			distVec = flock[i].transform.position - fromThisObject.transform.position;
-			dist = distVec.sqrMagnitude;
-			if(dist < minSqDist)
+			sqDist = distVec.sqrMagnitude;
+			if(sqDist < minSqDist)
 			{	
-				minSqDist = dist;
+				minSqDist = sqDist;
 				closestIndex = i;
 			}
 		}

@@ -70,15 +70,15 @@ public abstract class MenuBase : IgnoreTimeScale
 			{
 				changeTimer = changeDelay;
 				
-				int curSel = curSelection - 1;
+				int newSelection = curSelection - 1;
 				
 				// Selection wraps at both ends of the list.
-				if ( curSel < 0 )
+				if ( newSelection < 0 )
 				{
-					curSel = optionObjects.Length - 1;
+					newSelection = optionObjects.Length - 1;
 				}
 				
-				ChangeSelected( curSel );
+				ChangeSelected( newSelection );
 			}
 		}
 		
@@ -90,14 +90,14 @@ public abstract class MenuBase : IgnoreTimeScale
 			{
 				changeTimer = changeDelay;
 				
-				int curSel = curSelection + 1;
+				int newSelection = curSelection + 1;
 				
-				if ( curSel >= optionObjects.Length )
+				if ( newSelection >= optionObjects.Length )
 				{
-					curSel = 0;
+					newSelection = 0;
 				}
 				
-				ChangeSelected( curSel );
+				ChangeSelected( newSelection );
 			}
 		}
 		

@@ -44,7 +44,7 @@ public class ObjectCache
 				active++;
 		}
 
-		return (float)active / (float)Mathf.Max(size, instances.Count);
+		return (float)active / Mathf.Max(size, instances.Count);
 	}
 
 	/// <summary>

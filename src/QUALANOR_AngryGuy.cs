@@ -60,25 +60,25 @@ public class QUALANOR_AngryGuy : QUALANOR_OtherGuy
 
 				if (alertedBy != null)
 				{
-					Vector3 charPos = alertedBy.transform.position;
+					Vector3 aimPoint = alertedBy.transform.position;
 
 					// also lead the chargee
 					if (alertedBy.rigidbody != null)
 					{
-						Vector3 toCharee = alertedBy.transform.position - transform.position;
+						Vector3 toChargee = alertedBy.transform.position - transform.position;
 						// Leads the target by its velocity over the remaining wind-up plus travel
 						// time; e.g. 40 units away at chargeSpeed 20 with 0.5s left leads by
 						// velocity * 2.5.
-						float timeBeforeContact = toCharee.magnitude / chargeSpeed;
+						float timeBeforeContact = toChargee.magnitude / chargeSpeed;
 						
-						charPos += alertedBy.rigidbody.velocity * (chargeTimer + timeBeforeContact);
+						aimPoint += alertedBy.rigidbody.velocity * (chargeTimer + timeBeforeContact);
 					}
 
 					// Facing is only aimed while drinking; once charging, the heading is locked
 					// and the guy runs straight.
 					if (!isCharging && alertedBy != null)
 					{
-						transform.LookAt(charPos);
+						transform.LookAt(aimPoint);
 						billboard.UpdateFacing();
 					}
 				}
@@ -142,11 +142,11 @@ public class QUALANOR_AngryGuy : QUALANOR_OtherGuy
 		maxSpeed = defaultMaxSpeed;
 	}
 
-	public override void Alert(GameObject a)
+	public override void Alert(GameObject alerter)
 	{
 		// A null alert (target lost) never clears an existing target, and alerts are ignored mid
 		// drink or charge so the sequence cannot restart.
-		if (alertedBy != null && a == null)
+		if (alertedBy != null && alerter == null)
 			return;
 
 		if (isCharging || chargeTimer > 0.0f)
@@ -155,7 +155,7 @@ public class QUALANOR_AngryGuy : QUALANOR_OtherGuy
 		if (!alive || !spawned)
 			return;
 
-		alertedBy = a;
+		alertedBy = alerter;
 
 		StartChargeTimer();
 	}
@@ -175,9 +175,9 @@ public class QUALANOR_AngryGuy : QUALANOR_OtherGuy
 		if (shake.shaking)
 			shake.Deactivate();
 
-		bottleInstance = (GameObject)Factory.Instantiate(bottlePrefab,
-		                                                transform.position,
-		                                                transform.rotation);
+		bottleInstance = Factory.Instantiate(bottlePrefab,
+		                                    transform.position,
+		                                    transform.rotation);
 		if (bottleInstance.GetComponentInChildren<Billboard>().m_Camera == null)
 			bottleInstance.GetComponentInChildren<Billboard>().m_Camera = billboard.m_Camera;
 		audio.Stop();

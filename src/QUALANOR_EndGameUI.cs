@@ -48,7 +48,7 @@ public class QUALANOR_EndGameUI : MenuBase
 		
 		streakCounter = streakStart = gm.GetStreakBonus();
 		timeCounter = timeStart = gm.GetTimeBonus();
-		scoreCounter = scoreStart = (float)gm.baseScore;
+		scoreCounter = scoreStart = gm.baseScore;
 	
 		scoreObject.GetComponent<NameValuePair>().SetNameValue("FINAL SCORE:", QUALANOR_GameplayManager.instance.baseScore.ToString());
 		// Label index 0 means a new best, 1 an almost, 2 neither.
@@ -118,23 +118,23 @@ public class QUALANOR_EndGameUI : MenuBase
 			return;
 		
 		// Remembers the last checkKeys index used so the fill loop never repeats a stat.
-		int prevCount = -1;
+		int lastKeyIndex = -1;
 		
-		// If no unused key is left, prevCount stays as it was and that stat is shown again; with
+		// If no unused key is left, lastKeyIndex stays as it was and that stat is shown again; with
 		// none at all the remaining slots are left as they are.
 		for(int k = usedCount; k < generalStatObjects.Length; k++)
 		{
-			for(int j = prevCount + 1; j < checkKeys.Length; j++)
+			for(int j = lastKeyIndex + 1; j < checkKeys.Length; j++)
 			{
 				if(!QUALANOR_Stats.NewBests.Contains(checkKeys[j]) && !QUALANOR_Stats.NewAlmosts.Contains(checkKeys[j]))
 				{
-					prevCount = j;
+					lastKeyIndex = j;
 					break;
 				}
 			}
-			if(prevCount < 0)
+			if(lastKeyIndex < 0)
 				break;
-			generalStatObjects[k].GetComponent<NameValuePair>().SetNameValue(QUALANOR_Stats.GetDisplayName(checkKeys[prevCount]) + ":", QUALANOR_Stats.TempTable[checkKeys[prevCount]].ToString());
+			generalStatObjects[k].GetComponent<NameValuePair>().SetNameValue(QUALANOR_Stats.GetDisplayName(checkKeys[lastKeyIndex]) + ":", QUALANOR_Stats.TempTable[checkKeys[lastKeyIndex]].ToString());
 			generalStatObjects[k].GetComponentInChildren<ToggleLabel>().SetLabel(2);
 		}
 	}

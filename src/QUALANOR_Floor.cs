@@ -16,16 +16,16 @@ public class QUALANOR_Floor : MonoBehaviour {
         grid.InstantiateElements(rows * grid.tableWidth);
         
         bool flip = true;
-        QUALANOR_FloorTile temp;
+        QUALANOR_FloorTile tile;
         for (int i = 0; i < grid.tableWidth; ++i) {
             for (int j = 0; j < rows; ++j) {
-                temp = grid.GridInstances[i + j * grid.tableWidth].GetComponent<QUALANOR_FloorTile>();
-                temp.Floor = this;
+                tile = grid.GridInstances[i + j * grid.tableWidth].GetComponent<QUALANOR_FloorTile>();
+                tile.Floor = this;
                 if (flip) {
-                    temp.SetColor(FloorColor.BLACK);
+                    tile.SetColor(FloorColor.BLACK);
                 }
                 else {
-                    temp.SetColor(FloorColor.WHITE);
+                    tile.SetColor(FloorColor.WHITE);
                 }
                 flip = !flip;
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class QUALANOR_GameModeClassic : QUALANOR_GameMode
 {
-    QUALANOR_OtherGuy.GuyType swarmLevel = QUALANOR_OtherGuy.GuyType.SAD;
+    QUALANOR_OtherGuy.GuyType curSwarmType = QUALANOR_OtherGuy.GuyType.SAD;
 
     public float thatGuySwarmMod = 0.0f;
 
@@ -25,14 +25,14 @@ public class QUALANOR_GameModeClassic : QUALANOR_GameMode
     void Start()
     {
         // swarmTypes must hold at least one entry, or this throws.
-        swarmLevel = swarmTypes[0];
+        curSwarmType = swarmTypes[0];
     }
 
     public override float CalcSwarmDelay()
     {
-        // Every level scales the delay by 0.8. At curLevel 3 the factor is 0.8^3 = 0.512, so a 10
-        // s roll becomes about 5.1 s.
-        return Random.Range(minSwarmDelay, maxSwarmDelay) * Mathf.Pow(0.8f, curLevel);
+        // Every level scales the delay by swarmLevelMod. At 0.8 and curLevel 3 the factor is
+        // 0.8^3 = 0.512, so a 10 s roll becomes about 5.1 s.
+        return Random.Range(minSwarmDelay, maxSwarmDelay) * Mathf.Pow(swarmLevelMod, curLevel);
     }
 
     public override QUALANOR_OtherGuy.GuyType CalcSwarmType()
@@ -44,11 +44,11 @@ public class QUALANOR_GameModeClassic : QUALANOR_GameMode
             swarmIndex = 0;
         }
 
-        swarmLevel = swarmTypes[swarmIndex];
+        curSwarmType = swarmTypes[swarmIndex];
 
         // An OTHER entry stands for a random pick. It steps forward from a random start and stops
         // on the count-th entry that is neither OTHER nor IMPOSTER.
-        if (swarmLevel == QUALANOR_OtherGuy.GuyType.OTHER)
+        if (curSwarmType == QUALANOR_OtherGuy.GuyType.OTHER)
         {
             swarmIndex++;
             int index = Random.Range(0, swarmTypes.Length);
@@ -79,7 +79,7 @@ public class QUALANOR_GameModeClassic : QUALANOR_GameMode
         else
         {
             swarmIndex++;
-            return swarmLevel;
+            return curSwarmType;
         }
     }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class QUALANOR_GameModeSuper : QUALANOR_GameMode
 {
-    QUALANOR_OtherGuy.GuyType swarmLevel = QUALANOR_OtherGuy.GuyType.SAD;
+    QUALANOR_OtherGuy.GuyType curSwarmType = QUALANOR_OtherGuy.GuyType.SAD;
 
     private int curPointsLevel = 0;
 
@@ -54,13 +54,13 @@ public class QUALANOR_GameModeSuper : QUALANOR_GameMode
         // equals the start speed, the range is zero and the later ratio divides by zero.
         speedRange = maxSpeed - thisGuyStartSpeed;
 
-        // This value is stored but never read in the code shown.
+        // Stored but never read.
         maxSpeedScale = maxSpeed / thisGuyStartSpeed;
 
         thisGuyStartRotation = QUALANOR_GameplayManager.ThisGuy.maxRotation;
         thisGuyStartRotationAccel = QUALANOR_GameplayManager.ThisGuy.rotationAccelRate;
 
-        swarmLevel = normalTypes[0];
+        curSwarmType = normalTypes[0];
     }
 
     public override float CalcSwarmDelay()
@@ -76,21 +76,21 @@ public class QUALANOR_GameModeSuper : QUALANOR_GameMode
             swarmIndex = 0;
         }
 
-        swarmLevel = swarmOrder[swarmIndex];
+        curSwarmType = swarmOrder[swarmIndex];
         swarmIndex++;
 
         // OTHER and SPECIAL are placeholders drawn from the matching pool. Any other entry is used
         // as-is.
-        if (swarmLevel == QUALANOR_OtherGuy.GuyType.OTHER)
+        if (curSwarmType == QUALANOR_OtherGuy.GuyType.OTHER)
         {
             return normalTypes[Random.Range(0, normalTypes.Length)];
         }
-        else if (swarmLevel == QUALANOR_OtherGuy.GuyType.SPECIAL)
+        else if (curSwarmType == QUALANOR_OtherGuy.GuyType.SPECIAL)
         {
             return specialTypes[Random.Range(0, specialTypes.Length)];
         }
 
-        return swarmLevel;
+        return curSwarmType;
     }
 
     public override void KnifedAGuy(QUALANOR_OtherGuy guy, QUALANOR_GameplayManager.CauseOfDeath cause)

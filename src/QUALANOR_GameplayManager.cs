@@ -627,11 +627,11 @@ public class QUALANOR_GameplayManager : Manager
 
 				// Speed is sampled before the mode reacts so crossing the mode's max speed on this
 				// kill can be detected.
-				float guySpeed = thisGuy.maxSpeed;
+				float thisGuySpeed = thisGuy.maxSpeed;
 
 				mode.KnifedAGuy(guy, cause);
 
-				if(guySpeed < mode.maxSpeed && thisGuy.maxSpeed >= mode.maxSpeed)
+				if(thisGuySpeed < mode.maxSpeed && thisGuy.maxSpeed >= mode.maxSpeed)
 				{
 					QUALANOR_UI.ShowKnifeMessage(QUALANOR_UI.KnifeMessages.MAX_SPEED);
 				}
@@ -1199,16 +1199,16 @@ public class QUALANOR_GameplayManager : Manager
 		// Free slots above minLerpSpawn drive the delay: limit 10, 4 guys, min 2, max 8 gives t =
 		// 4/6, so delay is two thirds of the way from maxSpawnDelay to minSpawnDelay. Lerp clamps
 		// t to 0..1.
-		int inGameForCalc = curGuysLimit - otherGuys.Count - mode.minLerpSpawn;
+		int freeSlots = curGuysLimit - otherGuys.Count - mode.minLerpSpawn;
 
-		if(inGameForCalc < 0)
+		if(freeSlots < 0)
 		{
-			inGameForCalc = 0;
+			freeSlots = 0;
 		}
 
-		float maxLerpForCalc = mode.maxLerpSpawn - mode.minLerpSpawn;
+		float lerpRange = mode.maxLerpSpawn - mode.minLerpSpawn;
 
-		float delay = Mathf.Lerp(mode.maxSpawnDelay, mode.minSpawnDelay, (float)inGameForCalc/(float)maxLerpForCalc);
+		float delay = Mathf.Lerp(mode.maxSpawnDelay, mode.minSpawnDelay, (float)freeSlots/lerpRange);
 
 		if(curSwarm != QUALANOR_OtherGuy.GuyType.OTHER && curSwarm != QUALANOR_OtherGuy.GuyType.IMPOSTER)
 		{

@@ -77,8 +77,8 @@ public class QUALANOR_HighScoreMenu : MenuBase
 
 				// now we need to overwrite the old values for the pause menu
 				pages.optionObjects = new GameObject[2];
-				pages.optionObjects[0] = mainMenuOption;
-				pages.optionObjects[1] = playAgainOption;
+				pages.optionObjects[(int)HighScoreOptions.EXIT] = mainMenuOption;
+				pages.optionObjects[(int)HighScoreOptions.PLAY_AGAIN] = playAgainOption;
 
 				// Marks the handoff as used so the same score is not entered a second time.
 				GameManager.instance.transferData[0] = "Clear";
@@ -245,7 +245,7 @@ public class QUALANOR_HighScoreMenu : MenuBase
     /// Each table is sorted low to high, so the highest slot still beaten is where the score goes,
     /// and lower entries shift down one place to make room.
     /// </summary>
-    public void NewScore(int s)
+    public void NewScore(int score)
     {
         int newIndex = -1;
         int offset = 0;
@@ -257,7 +257,7 @@ public class QUALANOR_HighScoreMenu : MenuBase
         // entry is not added.
         for (int i = offset; i < offset + 10; i++)
         {
-            if (s > highScores[i].score)
+            if (score > highScores[i].score)
             {
                 newIndex = i;
             }
@@ -292,7 +292,7 @@ public class QUALANOR_HighScoreMenu : MenuBase
         }
 
         newScoreIndex = newIndex;
-        highScores[newIndex].score = s;
+        highScores[newIndex].score = score;
 
         UpdateLabels();
 

@@ -28,9 +28,9 @@ public class QUALANOR_ImposterKnife : Pickup {
 				UISprite sprite = GetComponentInChildren<UISprite>();
 				sprite.spriteName = impaleSprite;
 				sprite.MakePixelPerfect();
-				Vector3 temp = sprite.transform.localScale;
-				temp.Scale(new Vector3(2, 2, 2));
-				sprite.transform.localScale = temp;
+				Vector3 scale = sprite.transform.localScale;
+				scale.Scale(new Vector3(2, 2, 2));
+				sprite.transform.localScale = scale;
 
 				((SphereCollider)collider).radius *= 2;
 				rigidbody.velocity = Vector3.zero;

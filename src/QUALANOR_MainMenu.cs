@@ -142,9 +142,9 @@ public class QUALANOR_MainMenu : MenuBase
         // AudioUtility.Mute is taken as toggling the listener volume; the saved flag follows the
         // volume it leaves, 0 when sound is on and 1 when muted.
         if (AudioListener.volume > 0)
-            GameManager.SettingsTable["Mute"] = (int)0;
+            GameManager.SettingsTable["Mute"] = 0;
         else
-            GameManager.SettingsTable["Mute"] = (int)1;
+            GameManager.SettingsTable["Mute"] = 1;
 
         GameManager.SaveSettings();
     }

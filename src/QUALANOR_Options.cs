@@ -48,9 +48,9 @@ public class QUALANOR_Options : MonoBehaviour
         AudioUtility.Mute();
 
         if (AudioListener.volume > 0)
-            GameManager.SettingsTable["Mute"] = (int)0;
+            GameManager.SettingsTable["Mute"] = 0;
         else
-            GameManager.SettingsTable["Mute"] = (int)1;
+            GameManager.SettingsTable["Mute"] = 1;
 
         GameManager.SaveSettings();
     }

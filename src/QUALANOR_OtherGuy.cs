@@ -137,8 +137,7 @@ public abstract class QUALANOR_OtherGuy : QUALANOR_Guy
 				} else if (timedDestruction.delayTime <= 2.0f) {
 					if (billboard.upVector == Vector3.up)
 					{
-						int r = Random.Range(0, 2);
-						if (r == 0)
+						if (Random.Range(0, 2) == 0)
 							billboard.upVector = new Vector3(1.0f, 1.0f, 0.0f);
 						else
 							billboard.upVector = new Vector3(-1.0f, 1.0f, 0.0f);
@@ -203,10 +202,7 @@ public abstract class QUALANOR_OtherGuy : QUALANOR_Guy
 
 	private void BloodEffect()
 	{
-		Vector3 pos = transform.position;
-		pos += billboard.transform.up * 2.0f;
-
-		deathEffectInstance = (GameObject)Factory.Instantiate(deathEffect, transform.position, Quaternion.identity);
+		deathEffectInstance = Factory.Instantiate(deathEffect, transform.position, Quaternion.identity);
 		deathParticles = deathEffectInstance.GetComponentsInChildren<ParticleSystem>();
 		for (int i = 0; i < deathParticles.Length; i++)
 		{
@@ -222,12 +218,10 @@ public abstract class QUALANOR_OtherGuy : QUALANOR_Guy
 		// Only one death effect per death; the first spawned wins.
 		if (deathEffectInstance != null)
 			return;
-		Vector3 pos = transform.position;
-		pos += billboard.transform.up * 2.0f;
 
-		deathEffectInstance = (GameObject)Factory.Instantiate(QUALANOR_GameplayManager.instance.throwingKnifeEffect,
-		                                                      transform.position,
-		                                                      Quaternion.LookRotation(direction));
+		deathEffectInstance = Factory.Instantiate(QUALANOR_GameplayManager.instance.throwingKnifeEffect,
+		                                          transform.position,
+		                                          Quaternion.LookRotation(direction));
 
 		deathParticles = deathEffectInstance.GetComponentsInChildren<ParticleSystem>();
 		for (int i = 0; i < deathParticles.Length; i++)
@@ -241,11 +235,8 @@ public abstract class QUALANOR_OtherGuy : QUALANOR_Guy
 	
 	private void YinYangEffect()
 	{
-		Vector3 pos = transform.position;
-		pos += billboard.transform.up * 10.0f;
-
-		deathEffectInstance = (GameObject)Factory.Instantiate(QUALANOR_GameplayManager.instance.yinYangEffect,
-		                                                      transform.position, Quaternion.identity);
+		deathEffectInstance = Factory.Instantiate(QUALANOR_GameplayManager.instance.yinYangEffect,
+		                                          transform.position, Quaternion.identity);
 
 		TimedFactoryDestruction tfd = deathEffectInstance.GetComponent<TimedFactoryDestruction>();
 		if (tfd != null)
@@ -275,8 +266,8 @@ public abstract class QUALANOR_OtherGuy : QUALANOR_Guy
 		Vector3 pos = transform.position;
 		pos += Vector3.up;
 
-		deathEffectInstance = (GameObject)Factory.Instantiate(QUALANOR_GameplayManager.instance.shockwaveEffect,
-		                                                      pos, Quaternion.LookRotation(pos - shockwave.position));
+		deathEffectInstance = Factory.Instantiate(QUALANOR_GameplayManager.instance.shockwaveEffect,
+		                                          pos, Quaternion.LookRotation(pos - shockwave.position));
 		TimedFactoryDestruction tfd = deathEffectInstance.GetComponent<TimedFactoryDestruction>();
 		if (tfd != null)
 			tfd.timeScale = currentTimeScale;
@@ -379,14 +370,14 @@ public abstract class QUALANOR_OtherGuy : QUALANOR_Guy
 			Bounce(col);
 	}
 
-	public virtual void Alert(GameObject a)
+	public virtual void Alert(GameObject alerter)
 	{
-		if (a == null)
+		if (alerter == null)
 		{
 			// A null alert starts the fade countdown instead of clearing the target at once.
 			alertTimer = alertFade;
 		} else {
-			alertedBy = a;
+			alertedBy = alerter;
 			// A new target cancels any pending fade.
 			alertTimer = 0.0f;
 		}

@@ -58,14 +58,14 @@ public class QUALANOR_RichGuy : QUALANOR_OtherGuy
 		base.Die();
 	}
 
-	public override void Alert(GameObject a)
+	public override void Alert(GameObject alerter)
 	{
 		if (!alive)
 			return;
 
-		// Unlike the base class, a new target doesn't cancel a running fade.
-		if (a != null)
-			alertedBy = a;
+		// Unlike the base class, alerter new target doesn't cancel alerter running fade.
+		if (alerter != null)
+			alertedBy = alerter;
 		else
 			alertTimer = alertFade;
 	}

@@ -39,9 +39,9 @@ public class QUALANOR_SmartGuy : QUALANOR_OtherGuy
 	{
 		// The beaker is spawned at the guy's pose and given the guy's camera if its billboard has
 		// none, so it faces the view.
-		beakerInstance = (GameObject)Factory.Instantiate(beakerPrefab,
-		                                                transform.position,
-		                                                transform.rotation);
+		beakerInstance = Factory.Instantiate(beakerPrefab,
+		                                    transform.position,
+		                                    transform.rotation);
 		if (beakerInstance.GetComponentInChildren<Billboard>().m_Camera == null)
 			beakerInstance.GetComponentInChildren<Billboard>().m_Camera = billboard.m_Camera;
 		

@@ -978,7 +978,7 @@ public class QUALANOR_Stats : MonoBehaviour
 	static StatComparison GetStatComparison(float curMax, float temp){
 		if(curMax<temp)
 			return StatComparison.NEW_BEST;
-		if((curMax-temp<=1 && temp>0) || ((float)temp/curMax>=0.8f))
+		if((curMax-temp<=1 && temp>0) || (temp/curMax>=0.8f))
 			return StatComparison.ALMOST;
 		return StatComparison.NONE;
 	}

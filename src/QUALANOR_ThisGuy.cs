@@ -104,7 +104,7 @@ public class QUALANOR_ThisGuy : QUALANOR_Guy {
 		shake = GetComponentInChildren<Shake>();
 		if (shakeImages != null) {
 			for (int i = 0; i < shakeImages.Length; ++i) {
-				shakeImages[i].gameObject.SetActive(false);
+				shakeImages[i].SetActive(false);
 			}
 		}
 		
@@ -309,9 +309,9 @@ public class QUALANOR_ThisGuy : QUALANOR_Guy {
 
 			if (enemiesInPath != null) {
 				for (int i = 0; i < enemiesInPath.Length; ++i) {
-					QUALANOR_OtherGuy go = enemiesInPath[i].collider.GetComponent<QUALANOR_OtherGuy>();
-					if (go != null && go.IsThatGuy) {
-						QUALANOR_GameplayManager.instance.KnifedAGuy(go, QUALANOR_GameplayManager.CauseOfDeath.THIS_GUY);
+					QUALANOR_OtherGuy guy = enemiesInPath[i].collider.GetComponent<QUALANOR_OtherGuy>();
+					if (guy != null && guy.IsThatGuy) {
+						QUALANOR_GameplayManager.instance.KnifedAGuy(guy, QUALANOR_GameplayManager.CauseOfDeath.THIS_GUY);
 					}
 				}
 			}

@@ -102,8 +102,8 @@ public class QUALANOR_ThisGuyImposter : QUALANOR_OtherGuy {
 
 	void OnTriggerEnter (Collider col) {
 		if (col.gameObject.layer == LayerMask.NameToLayer("Enemy")) {
-			QUALANOR_OtherGuy go = col.gameObject.GetComponent<QUALANOR_OtherGuy>();
-			QUALANOR_GameplayManager.instance.KnifedAGuy(go, QUALANOR_GameplayManager.CauseOfDeath.IMPOSTER);
+			QUALANOR_OtherGuy guy = col.gameObject.GetComponent<QUALANOR_OtherGuy>();
+			QUALANOR_GameplayManager.instance.KnifedAGuy(guy, QUALANOR_GameplayManager.CauseOfDeath.IMPOSTER);
 		}
 		else if (col.gameObject.layer == LayerMask.NameToLayer("Boundary")) {
 			audio.PlayOneShot(QUALANOR_SoundBank.instance.bounceSound);

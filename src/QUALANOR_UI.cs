@@ -131,7 +131,7 @@ public class QUALANOR_UI : MonoBehaviour
 			// The Controls setting is stored as bytes; value 1 mirrors the layout, moving the
 			// joystick to the other side and swapping it with the bomb button.
 			int controls = System.BitConverter.ToInt32((byte[])GameManager.SettingsTable["Controls"], 0);
-			if(controls == 1)
+			if(controls == (int)QUALANOR_Options.Controls.JOYSTICK_LEFT)
 			{
 				Vector3 newPosJoy = joystickControls[0].transform.localPosition;
 				Transform tempParent = joystickControls[0].transform.parent;
@@ -251,9 +251,9 @@ public class QUALANOR_UI : MonoBehaviour
 		instance.knifeMessage.Select((int)msg);
 	}
 	
-	public void UpdateBomb(int num)
+	public void UpdateBomb(int bombs)
 	{
-		bombCount.GetComponentInChildren<LayerLabel>().text = num.ToString();
+		bombCount.GetComponentInChildren<LayerLabel>().text = bombs.ToString();
 	}
 	
 	private void DashScale()

@@ -46,7 +46,7 @@ public class RandomObject : MonoBehaviour
 	
 		float workingRdm = randomResult;
 	
-		int curWeight = Random.Range( 0, weights.Length );
+		int weightIndex = Random.Range( 0, weights.Length );
 		
 		// With every weight at zero no walk can end, so the random start is taken.
 		float total = 0;
@@ -56,30 +56,30 @@ public class RandomObject : MonoBehaviour
 		}
 		if ( total == 0 )
 		{
-			return objectSet[curWeight];
+			return objectSet[weightIndex];
 		}
 		
 		// The walk starts at a random index and wraps, subtracting weight times mod until the
 		// remainder reaches zero on a nonzero weight. Zero weights are skipped. With weights 2,3,
 		// result 4 and start 0: 4, then 2, then -1 at index 1.
-		while( workingRdm > 0 || ( weights[curWeight] * weightMods[curWeight] == 0 )  ) // Should loop back continuously
+		while( workingRdm > 0 || ( weights[weightIndex] * weightMods[weightIndex] == 0 )  ) // Should loop back continuously
 		{
-			workingRdm -= weights[curWeight] * weightMods[curWeight];
+			workingRdm -= weights[weightIndex] * weightMods[weightIndex];
 			
-			if ( workingRdm <= 0 && weights[curWeight] * weightMods[curWeight] != 0 )
+			if ( workingRdm <= 0 && weights[weightIndex] * weightMods[weightIndex] != 0 )
 			{
 				break;
 			}
 			
-			curWeight++;
+			weightIndex++;
 				
-			if ( curWeight >= weights.Length )
+			if ( weightIndex >= weights.Length )
 			{
-				curWeight = 0;
+				weightIndex = 0;
 			}
 		}
 		
-		return objectSet[curWeight];
+		return objectSet[weightIndex];
 	}
 	
 	public void SetWeightMod( GameObject obj, float mod )
